@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using Declaration = FendeZo.Lua.Model.Declaration;
+
+#pragma warning disable 1591
+
+internal sealed class DiagnosticReporter : ReporterBase
+{
+  /// <summary>
+  /// Increased once for each call to WriteDiagnostic with isInformation false, and never reset
+  /// here.
+  /// </summary>
+  private int error_count;
+  private int info_count;
+
+  public int ErrorCount
+  {
+    get
+    {
+      return this.error_count;
+    }
+  }
+
+  public int InfoCount
+  {
+    get
+    {
+      return this.info_count;
+    }
+  }
+
+  public void WriteDiagnostic(string message, int line, int column, int span, bool isInformation)
+  {
+    if (isInformation)
+    {
+      // The format is line:column-line:endColumn, where endColumn is column plus span. Information
+      // goes to standard output and errors go to standard error.
+      Console.WriteLine("{0}:{1}-{0}:{2}: {3}", (object) line, (object) column, (object) (column + span), (object) message);
+      this.info_count++;
+    }
+    else
+    {
+      Console.Error.WriteLine("{0}:{1}-{0}:{2}: {3}", (object) line, (object) column, (object) (column + span), (object) message);
+      this.error_count++;
+    }
+  }
+}
+
+/// <remarks>Builds the block model of a chunk and collects its declarations</remarks>
+internal sealed class LuaModelBuilder : ModelBuilderBase
+{
+  private List<SyntaxNode> parameters_list;
+  private List<Declaration> local_decls_list;
+
+  private LuaModelBuilder()
+  {
+  }
+
+  /// <summary>Create the block node that holds the result</summary>
+  internal sealed override IBlockOwner CreateResult()
+  {
+    return new BlockNode(this.GetAstErrors());
+  }
+
+  /// <summary>Parses a chunk/module and collects its declarations</summary>
+  internal override bool CollectDeclarations()
+  {
+    // If the base collection fails, the lists are not touched and the method returns false.
+    if (!base.CollectDeclarations())
+      return false;
+    // The lists are created once and reused across parses. Prepare clears only parameters_list, so
+    // local_decls_list keeps growing from one parse to the next.
+    if (this.parameters_list == null)
+    {
+        this.parameters_list = new List<SyntaxNode>(200);
+      this.local_decls_list = new List<Declaration>();
+    }
+    DeclarationFlusher.CollectDeclarations(this.GetSyntaxRoot(), this.parameters_list, this.local_decls_list);
+    return true;
+  }
+
+  /// <summary>Parse a chunk/module and return it</summary>
+  internal static BlockNode Parse(ref LuaModelBuilder parser, char[] codebytes, int index, int size)
+  {
+    // The ref parameter lets a caller reuse one builder. If null is passed, a new builder is
+    // created and returned through the same parameter.
+    LuaModelBuilder.Prepare(ref parser, codebytes, index, size);
+    parser.CollectDeclarations();
+    // The return value of CollectDeclarations is ignored, so a failed parse still returns the root
+    // node.
+    return (object) parser.GetRootNode() as BlockNode;
+  }
+
+  internal static void Prepare(ref LuaModelBuilder parser, char[] codebytes, int index, int size)
+  {
+    if (parser == null)
+    {
+      parser = new LuaModelBuilder();
+    }
+    else
+    {
+      // The builder is reset before a new root is set, so nodes from the previous parse are not
+      // kept.
+      parser.Cleanup();
+      if (parser.parameters_list != null)
+        parser.parameters_list.Clear();
+    }
+    parser.SetRootNode(new BlockNode());
+    parser.AddDependency(codebytes, index, size);
+  }
+}

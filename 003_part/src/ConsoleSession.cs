@@ -1,0 +1,192 @@
+using System;
+
+/// <summary>
+/// Represents a command interpreter.
+/// </summary>
+internal sealed class ConsoleSession : ConsoleContext, IDisposable
+{
+    private ProcessHost host;
+    private ConsoleOutput output;
+    private readonly CommandHistory history = new CommandHistory();
+    private readonly HistoryEntry command;
+    private int consoleInputStartIndex;
+    private string consoleInputName;
+    private string consoleAccUrl;
+    private string prevStartToolName;
+    private ShellProfile toolConfig;
+
+    #region Properties
+
+    internal ProcessHost Host
+    {
+        get { return this.host; }
+    }
+
+    internal ConsoleOutput Output
+    {
+        get { return this.output; }
+    }
+    internal CommandHistory History
+    {
+        get { return this.history; }
+    }
+    internal HistoryEntry Input
+    {
+        get { return this.command; }
+    }
+
+    internal int InputStart
+    {
+        get { return this.consoleInputStartIndex; }
+        private set { this.consoleInputStartIndex = value; }
+    }
+
+    #endregion // Properties
+
+    #region Constructors
+
+    internal ConsoleSession(ProcessHost host)
+    {
+        this.host = host;
+        // One input entry is kept for the whole session and only reset, never replaced.
+        this.command = HistoryEntry.Create(string.Empty, this);
+    }
+
+    #endregion //Constructors
+
+    internal void ResetSession()
+    {
+        this.history.CommandReset();
+        // Clears the input entry's range so it binds again to the new input area.
+        this.command.SelectionReset();  // binding to command range
+    }
+
+    internal void AttachTextBox(ConsoleTextBox textBox)
+    {
+        if (textBox == null)
+        {
+            throw new ArgumentNullException("textBox");
+        }
+
+        // Clears the text and sets InputStart to 0 before the old output is disposed and a new one
+        // attached.
+        textBox.Clear();
+        this.InputStart = 0;
+        this.DisposeOutput();
+
+        output = new TextBoxOutput(textBox);
+        // Output from this writer ends the session through OnOutputReceived.
+        output.AddOutputReceived(new EventHandler<OutputReceivedEventArgs>(OnOutputReceived));
+        this.History.CommandReset();
+    }
+
+    internal void WriteOutput(string data, bool rangeTrim)
+    {
+        if (string.IsNullOrEmpty(data))
+        {
+            return;
+        }
+
+        if (rangeTrim)
+        {
+            this.output.WriteTextAndTrimTrailingWhitespace(data);
+        }
+        else
+        {
+            this.output.WriteLine(data);
+        }
+    }
+
+    internal bool StartSession(ConsoleTextBox textBox, string toolName)
+    {
+        SettingsStore vsConfig = this.host.Settings;
+
+        consoleInputName = vsConfig.GetValue<string>("name", null) ?? "Unknown";
+        // Both values fill the placeholders of the profile's start and end messages.
+        consoleAccUrl = vsConfig.GetValue<string>("nameLink", null) ?? "http://google.com/search?q=Lua";
+        prevStartToolName = toolName;
+
+        // An unknown tool name gives null, and the GetStartMessage call below then throws.
+        toolConfig = ShellProfile.FindProfile(toolName);
+
+        this.AttachTextBox(textBox);
+        this.ResetSession();
+
+        string modeMsg = string.Format(this.toolConfig.GetStartMessage(), consoleInputName, consoleAccUrl);
+        this.WriteOutput(modeMsg, false);
+
+        // Returns whether the process started; the control uses this to enable or disable itself.
+        return this.host.StartProcess(vsConfig, toolName);
+    }
+
+    internal void EndSession(string message)
+    {
+        this.ResetSession();
+
+        // Uses the profile stored at start, so it must run before the fields below are set to
+        // null.
+        string modeMsg = string.Format(this.toolConfig.GetEndMessage(), consoleInputName, consoleAccUrl);
+        this.WriteOutput(modeMsg, true);
+
+        // clear vars
+        consoleInputName = null;
+        consoleAccUrl = null;
+        toolConfig = null;
+    }
+
+    private void OnOutputReceived(object sender, OutputReceivedEventArgs args)
+    {
+        this.EndSession(args.Text);
+    }
+
+    public string ExecuteEntry(HistoryEntry data)
+    {
+        if (data == null) return null;
+
+        return ExecuteCommand(data.CommandText);
+    }
+
+    /// <summary>
+    /// Sends the command to the running process and records it in the history.
+    /// Returns the user's original command text.
+    /// </summary>
+    public string ExecuteCommand(string text)
+    {
+        // Only commands the process accepted are added to the history and clear the input.
+        if (this.host.WriteInput(text))
+        {
+            this.history.Add(text);
+            this.command.SelectionReset();
+        }
+        return text;
+    }
+
+    public void Dispose()
+    {
+        if (this.history != null)
+        {
+            try
+            {
+                this.history.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+        this.DisposeOutput();
+    }
+
+    private void DisposeOutput()
+    {
+        if (this.output != null)
+        {
+            try
+            {
+                this.output.Dispose();
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,329 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using FendeZo.Utility.Controls;
+
+internal sealed class ConsoleTextBox : RichTextBox
+{
+    [DllImport("user32.dll", CharSet = CharSet.Auto)]
+    private static extern IntPtr SendMessage(IntPtr A_0, int A_1, IntPtr A_2, IntPtr A_3);
+
+    protected override void WndProc(ref Message m)
+    {
+        if (m.Msg == 522) // Mouse Wheel
+        {
+            int num = (short)(m.WParam.ToInt64() >> 16) / 40 * -1;
+            ControlAs.SendMessage(base.Handle, 182, new IntPtr(0), (IntPtr)num);
+        }
+        else
+        {
+            base.WndProc(ref m);
+        }
+    }
+
+    private void SetSelectionStyle(uint mask, uint effects)
+    {
+        ParagraphFormat structure = default(ParagraphFormat);
+        structure.Size = (uint)Marshal.SizeOf(structure);
+        structure.Mask = mask;
+        structure.Effects = effects;
+        IntPtr intPtr = new IntPtr(1);
+        IntPtr intPtr2 = Marshal.AllocCoTaskMem(Marshal.SizeOf(structure));
+        Marshal.StructureToPtr(structure, intPtr2, false);
+        ConsoleTextBox.SendMessage(base.Handle, 1092, intPtr, intPtr2);
+        Marshal.FreeCoTaskMem(intPtr2);
+    }
+
+    internal bool UrlDetection
+    {
+        get
+        {
+            return this.urlDetection;
+        }
+        set
+        {
+            this.urlDetection = value;
+        }
+    }
+
+    internal void AppendContent(string A_0)
+    {
+        if (this.linkPattern.Match(A_0).Success)
+        {
+            this.AppendLink(A_0);
+            return;
+        }
+        this.AppendText(A_0);
+    }
+
+    protected override void OnLinkClicked(LinkClickedEventArgs e)
+    {
+        if (this.UrlDetection)
+        {
+            try
+            {
+                string text = e.LinkText;
+                int num = text.LastIndexOf('#');
+                if (num != -1)
+                {
+                    text = text.Substring(num + 1);
+                }
+                this.linkProcess = Process.Start(text);
+            }
+            catch
+            {
+            }
+        }
+        base.OnLinkClicked(e);
+    }
+
+    private void AppendLink(string A_0)
+    {
+        if (A_0 == null || A_0.Length == 0)
+        {
+            return;
+        }
+        try
+        {
+            string value = this.linkPattern.Match(A_0).Groups[0].Captures[0].Value;
+            int num = value.LastIndexOf('#');
+            int num2 = value.IndexOf('#');
+            int num3 = value.LastIndexOf(';');
+            string text = value.Substring(num3 + 1, num - num3 - 1).Trim();
+            string text2 = value.Substring(num2 + 1, num3 - 1).Trim();
+            num = A_0.LastIndexOf('#');
+            num2 = A_0.IndexOf('#');
+            if (this.DetectUrls)
+            {
+                this.AppendText(string.Format("{0} ({1}){2}", A_0.Substring(0, num2 - 1), text, A_0.Substring(num + 1)));
+            }
+            else
+            {
+                this.AppendText(A_0.Substring(0, num2 - 1) + " ");
+                int selectionStart = this.SelectionStart;
+                this.SelectedRtf = "{\\rtf1\\ansi " + text2 + "\\v #" + text + "\\v0}";
+                int num4 = text2.Length + text.Length + 1;
+                this.Select(selectionStart, num4);
+                this.SetSelectionStyle(32u, 32u);
+                this.Select(selectionStart + num4, 0);
+                this.AppendText(A_0.Substring(num + 1));
+            }
+        }
+        catch
+        {
+        }
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        this.KillProcess();
+        base.Dispose(disposing);
+    }
+
+    internal void KillProcess()
+    {
+        try
+        {
+            if (this.linkProcess != null)
+            {
+                this.linkProcess.Kill();
+            }
+            this.linkProcess = null;
+        }
+        catch
+        {
+        }
+    }
+
+    private const char LinkDelimiter = '#';
+
+    private const char LinkSeparator = ';';
+
+    private const int WM_USER = 1024;
+
+    private const int EM_LINESCROLL = 182;
+
+    private const int EM_GETCHARFORMAT = 1082;
+
+    private const int EM_SETCHARFORMAT = 1092;
+
+    private const int SCF_SELECTION = 1;
+
+    private const int SCF_WORD = 2;
+
+    private const int SCF_ALL = 4;
+
+    private const uint CFE_BOLD = 1u;
+
+    private const uint CFE_ITALIC = 2u;
+
+    private const uint CFE_UNDERLINE = 4u;
+
+    private const uint CFE_STRIKEOUT = 8u;
+
+    private const uint CFE_PROTECTED = 16u;
+
+    private const uint CFE_LINK = 32u;
+
+    private const uint CFE_AUTOCOLOR = 1073741824u;
+
+    private const uint CFE_SUBSCRIPT = 65536u;
+
+    private const uint CFE_SUPERSCRIPT = 131072u;
+
+    private const int CFM_SMALLCAPS = 64;
+
+    private const int CFM_ALLCAPS = 128;
+
+    private const int CFM_HIDDEN = 256;
+
+    private const int CFM_OUTLINE = 512;
+
+    private const int CFM_SHADOW = 1024;
+
+    private const int CFM_EMBOSS = 2048;
+
+    private const int CFM_IMPRINT = 4096;
+
+    private const int CFM_DISABLED = 8192;
+
+    private const int CFM_REVISED = 16384;
+
+    private const int CFM_BACKCOLOR = 67108864;
+
+    private const int CFM_LCID = 33554432;
+
+    private const int CFM_UNDERLINETYPE = 8388608;
+
+    private const int CFM_WEIGHT = 4194304;
+
+    private const int CFM_SPACING = 2097152;
+
+    private const int CFM_KERNING = 1048576;
+
+    private const int CFM_STYLE = 524288;
+
+    private const int CFM_ANIMATION = 262144;
+
+    private const int CFM_REVAUTHOR = 32768;
+
+    private const uint CFM_BOLD = 1u;
+
+    private const uint CFM_ITALIC = 2u;
+
+    private const uint CFM_UNDERLINE = 4u;
+
+    private const uint CFM_STRIKEOUT = 8u;
+
+    private const uint CFM_PROTECTED = 16u;
+
+    private const uint CFM_LINK = 32u;
+
+    private const uint CFM_SIZE = 2147483648u;
+
+    private const uint CFM_COLOR = 1073741824u;
+
+    private const uint CFM_FACE = 536870912u;
+
+    private const uint CFM_OFFSET = 268435456u;
+
+    private const uint CFM_CHARSET = 134217728u;
+
+    private const uint CFM_SUBSCRIPT = 196608u;
+
+    private const uint CFM_SUPERSCRIPT = 196608u;
+
+    private const byte CFU_UNDERLINENONE = 0;
+
+    private const byte CFU_UNDERLINE = 1;
+
+    private const byte CFU_UNDERLINEWORD = 2;
+
+    private const byte CFU_UNDERLINEDOUBLE = 3;
+
+    private const byte CFU_UNDERLINEDOTTED = 4;
+
+    private const byte CFU_UNDERLINEDASH = 5;
+
+    private const byte CFU_UNDERLINEDASHDOT = 6;
+
+    private const byte CFU_UNDERLINEDASHDOTDOT = 7;
+
+    private const byte CFU_UNDERLINEWAVE = 8;
+
+    private const byte CFU_UNDERLINETHICK = 9;
+
+    private const byte CFU_UNDERLINEHAIRLINE = 10;
+
+    private readonly Regex linkPattern = new Regex("#([\\w\\s]+[;]{1}[\\s\\S]+)#");
+
+    private Process linkProcess;
+
+    private bool urlDetection;
+
+    private struct ParagraphFormat
+    {
+        internal uint Size;
+        internal uint Mask;
+        internal uint Effects;
+
+        internal int StartIndent;
+
+        internal int RightIndent;
+
+        internal int Offset;
+
+        internal byte Numbering;
+
+        internal byte Alignment;
+
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        internal char[] Buffer;
+
+        internal ushort SpaceBefore;
+
+        internal ushort SpaceAfter;
+
+        internal int LineSpacing;
+
+        internal int LineSpacingRule;
+
+        internal int TabCount;
+
+        internal short ExtraFlags;
+
+        internal short Reserved1;
+
+        internal byte ByteFlagA;
+
+        internal byte ByteFlagB;
+
+        internal byte ByteFlagC;
+
+        internal byte ByteFlagD;
+    }
+}
+
+internal class HistorySelectedEventArgs : EventArgs
+{
+    public HistorySelectedEventArgs(HistoryEntry A_0)
+    {
+        this.Target = A_0;
+    }
+
+    public HistoryEntry Target
+    {
+        get
+        {
+            return this.target;
+        }
+        set
+        {
+            this.target = value;
+        }
+    }
+
+    private HistoryEntry target;
+}
