@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FendeZo.Lua.Model;
+using Lua.LanguageService;
 
 static class DeclarationFactory
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml.XPath;
 using FendeZo.Lua.Model;
 using FendeZo.Utility;
+using Lua.LanguageService;
 
 static class DeclarationFlusher
 {

@@ -1,4 +1,5 @@
 using FendeZo.Utility;
+using Lua.LanguageService;
 
 /// <summary>
 /// Base for parsers that turn one file into a BlockNode and report files it references through a

@@ -1,4 +1,5 @@
 using FendeZo.Utility;
+using Lua.LanguageService;
 
 internal class TocScanner : ScriptScanner
 {
@@ -82,7 +83,7 @@ internal class TocScanner : ScriptScanner
                                     if (!charView.ScanRight(ref i, '\"')) break;
                                     // Only the first Name value of a tag is reported, and
                                     // OnFileFound keeps it only if it ends in .lua.
-                                    if (keyIsName) { OnFileFound(returned, charView.GetString(j, i - j)); break; }
+                                    if (keyIsName) { OnFileFound(returned, charView.GetString(j, i)); break; }
                                     ++i;
                                 }
                                 continue;

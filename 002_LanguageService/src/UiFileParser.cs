@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using FendeZo.Lua.Model;
 using FendeZo.Utility;
+using Lua.LanguageService;
 
 class UiFileParser : ScriptHandlerBase
 {
@@ -37,7 +38,7 @@ class UiFileParser : ScriptHandlerBase
 		if (reader == null)
 			return null;
 
-		// Declarations are added to a fresh chunk whose parent is an empty block, so GetRoot gives
+		// Declarations are added to a fresh chunk whose parent is an empty block, so GetValue gives
 		// a shared root for included files.
 		BlockNode chunk = new BlockNode((IBlockOwner)new BlockNode());
 
@@ -62,7 +63,7 @@ class UiFileParser : ScriptHandlerBase
 				string childFile = Path.Combine(directory2, file);
 				// Each referenced file is passed to the callback with a path relative to this
 				// file's folder.
-				GetCallback().Invoke(chunk.GetRoot() as BlockNode, childFile);
+				GetCallback().Invoke(chunk.GetValue() as BlockNode, childFile);
 			}
 
 			ParseUiDeclarations(fileName, chunk, document);
@@ -128,11 +129,11 @@ class UiFileParser : ScriptHandlerBase
 				if (chunk == null)
 					continue;
 
-				var root = (intoChunk.GetRoot() as BlockNode);
+				var root = (intoChunk.GetValue() as BlockNode);
 				// The script's root-level declarations are merged into the file root before the
 				// chunk is reparented under it.
-				root.Merge(chunk.GetRoot());
-				chunk.SetParent((IBlockOwner)intoChunk);
+				root.ConcatenateScript(chunk.GetValue());
+				chunk.AttachTo((IBlockOwner)intoChunk);
 
 				IXmlLineInfo start = element;
 				// The span ends at the next sibling node, or failing that at the parent's next

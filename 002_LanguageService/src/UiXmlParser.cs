@@ -6,6 +6,7 @@ using System.Xml.XPath;
 using System.Collections.Generic;
 using FendeZo.Utility;
 using FendeZo.Lua.Model;
+using Lua.LanguageService;
 
 internal class UiXmlParser : ScriptHandlerBase
 {
@@ -89,7 +90,7 @@ internal class UiXmlParser : ScriptHandlerBase
                 SourceUri = sourceUri
             });
         }
-        token.ConcatenateDeclarations(declarations);
+        token.AddRange(declarations);
     }
 
     private static void ConcatenateProgram(BlockNode token, XDocument xml, string xpath, ref LuaModelBuilder builder)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Declaration = FendeZo.Lua.Model.Declaration;
+using Lua.LanguageService;
 
 #pragma warning disable 1591
 

@@ -78,6 +78,8 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     /// </summary>
     private string WriteModeMessage()
     {
+        // The line as it shows, so a correction with Backspace or Delete is sent as made.
+        session.Input.RequestedCommand = consoleTextBox.Text.Substring(Math.Min(session.InputStart, consoleTextBox.TextLength));
         string commandLine = session.Input.CommandText;
         if (commandLine != null)
         {
@@ -219,7 +221,7 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     /// </summary>
     private void MenuItemCreated(object sender, HistorySelectedEventArgs args)
     {
-        this.PasteText(args.CommandText);
+        this.PasteText(args.Target.CommandText);
 
         // executes command
         this.WriteModeMessage();

@@ -50,6 +50,10 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
         this.host = host;
         // One input entry is kept for the whole session and only reset, never replaced.
         this.command = HistoryEntry.Create(string.Empty, this);
+        // The process's output reaches the session's output as it comes, the input starting after
+        // it, and the process's end ends the session.
+        host.OutputData += (s, e) => this.InputStart = this.output.Write(e.Text);
+        host.Exited += (s, e) => this.output.OnOutputReceived(e.GetMessage());
     }
 
     #endregion //Constructors
@@ -89,11 +93,11 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
 
         if (rangeTrim)
         {
-            this.output.WriteTextAndTrimTrailingWhitespace(data);
+            this.InputStart = this.output.WriteTextAndTrimTrailingWhitespace(data);
         }
         else
         {
-            this.output.WriteLine(data);
+            this.InputStart = this.output.WriteLine(data);
         }
     }
 

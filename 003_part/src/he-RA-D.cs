@@ -15,7 +15,7 @@ internal sealed class ConsoleTextBox : RichTextBox
         if (m.Msg == 522) // Mouse Wheel
         {
             int num = (short)(m.WParam.ToInt64() >> 16) / 40 * -1;
-            ControlAs.SendMessage(base.Handle, 182, new IntPtr(0), (IntPtr)num);
+            FendeZo.Utility._NativeAs.SendMessage(base.Handle, 182, new IntPtr(0), (IntPtr)num);
         }
         else
         {
@@ -97,7 +97,7 @@ internal sealed class ConsoleTextBox : RichTextBox
             num2 = A_0.IndexOf('#');
             if (this.DetectUrls)
             {
-                this.AppendText(string.Format("{0} ({1}){2}", A_0.Substring(0, num2 - 1), text, A_0.Substring(num + 1)));
+                this.AppendText(string.Format("{0} ({1}){2}", A_0.Substring(0, num2) + text2, text, A_0.Substring(num + 1)));
             }
             else
             {

@@ -31,7 +31,7 @@ namespace Lua.LanguageService
 
         internal SyntaxNode(SourceSpan start, SourceSpan end)
         {
-            Span = SourceSpan.e(start, end);
+            Span = SourceSpan.SpanFromTo(start, end);
         }
 
         #endregion
@@ -66,7 +66,7 @@ namespace Lua.LanguageService
             if (parent == null)
                 return null;
 
-            return SourceSpan.e(parent.e());
+            return SourceSpan.Normalize(parent.e());
         }
 
         #endregion
@@ -108,14 +108,14 @@ namespace Lua.LanguageService
                 // Recurses into the matching child, which may itself return null if its own span
                 // rejects the position; a null from that child is returned without trying later
                 // children or this node.
-                if (token != null && token.h(line, col) == true)
+                if (token != null && token.Contains(line, col) == true)
                     return node.FindNodeAt(line, col);
             }
 
             // Reached only when no child contains the position, so the result is the innermost
             // node containing it, or null when this node does not either.
             var token2 = Span;
-            if (token2 != null && token2.h(line, col) == true)
+            if (token2 != null && token2.Contains(line, col) == true)
                 return this;
 
             return null;

@@ -1,0 +1,36 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+/// <summary>
+/// The console's settings, read from an XML file of Setting elements. A Setting with a benchType
+/// holds that shell's value, one without it the value for all; values may name environment
+/// variables as %NAME%.
+/// </summary>
+internal sealed class SettingsStore
+{
+    internal const string FileName = "ConsoleSettings.xml";
+
+    private readonly XElement root;
+
+    internal SettingsStore(string path)
+    {
+        root = XDocument.Load(path).Root;
+    }
+
+    /// <summary>
+    /// The setting for benchType, else the general one, converted to T; default(T) when neither
+    /// exists.
+    /// </summary>
+    internal T GetValue<T>(string name, string benchType)
+    {
+        var found = root.Elements("Setting").Where(e => (string)e.Attribute("name") == name);
+        var setting = found.FirstOrDefault(e => benchType != null && (string)e.Attribute("benchType") == benchType)
+            ?? found.FirstOrDefault(e => e.Attribute("benchType") == null);
+        if (setting == null) return default(T);
+        string value = Environment.ExpandEnvironmentVariables((string)setting.Attribute("value") ?? string.Empty);
+        return (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(value);
+    }
+}
