@@ -133,7 +133,7 @@ internal abstract class ModelBuilderBase
         {
             try
             {
-                statements = ParseStatements(statements, true);
+                ParseStatements(ref statements);
                 if (current.Kind != TkEof)
                     throw Error("'<eof>' expected");
             }
@@ -148,9 +148,10 @@ internal abstract class ModelBuilderBase
     }
 
     /// <summary>
-    /// Statements up to the end of the block, appended to the given chain.
+    /// Statements up to the end of the block, appended to the given chain as each is parsed, so
+    /// that an error keeps the ones before it.
     /// </summary>
-    private SyntaxNode ParseStatements(SyntaxNode statements, bool chunk)
+    private void ParseStatements(ref SyntaxNode statements)
     {
         while (!BlockFollows())
         {
@@ -159,7 +160,6 @@ internal abstract class ModelBuilderBase
             Accept(';');
             if (last) break;
         }
-        return statements;
     }
 
     private BodyNode ParseBody(SourceSpan start, ParameterListNode names = null)
@@ -167,7 +167,8 @@ internal abstract class ModelBuilderBase
         var outer = block;
         var own = block = new BlockNode(outer);
         if (names != null) names.Token = own;
-        var statements = ParseStatements(null, false);
+        SyntaxNode statements = null;
+        ParseStatements(ref statements);
         block = outer;
         return new BodyNode(SourceSpan.SpanFromTo(start, current.Span), statements, own);
     }
