@@ -85,7 +85,8 @@ internal sealed class ProcessHost
     }
 
     /// <summary>
-    /// Sends a line to the running process; "%BREAK%" interrupts it instead. False when none runs.
+    /// Sends a line to the running process; false when none runs. "%BREAK%" interrupts the
+    /// process instead and gives false too, as no line was sent.
     /// </summary>
     internal bool WriteInput(string line)
     {
@@ -94,12 +95,12 @@ internal sealed class ProcessHost
         try
         {
             if (line == "%BREAK%")
-                Process.Start("kill", "-INT " + running.Id).WaitForExit();
-            else
             {
-                running.StandardInput.WriteLine(line);
-                running.StandardInput.Flush();
+                Process.Start("kill", "-INT " + running.Id).WaitForExit();
+                return false;
             }
+            running.StandardInput.WriteLine(line);
+            running.StandardInput.Flush();
             return true;
         }
         catch (Exception)
