@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public class ConsoleTests : IDisposable
 {
-    internal static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs")) + "/";
+    internal static readonly string Stubs = Path.GetFullPath(Path.Combine(UtilityAs.AssemblyDirectory, "../../../../stubs")) + "/";
 
     readonly TestFolder folder = new TestFolder("addon.lua", "function Greet(n) return 'Hello, ' .. n end");
     readonly Form window = new Form();
