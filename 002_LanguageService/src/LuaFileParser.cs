@@ -1,13 +1,6 @@
 using FendeZo.Utility;
 
 /// <summary>
-/// Base of the reporters that print a parse's diagnostics.
-/// </summary>
-internal abstract class ReporterBase
-{
-}
-
-/// <summary>
 /// Loads one Lua file into a block, reusing one builder across files.
 /// </summary>
 internal sealed class LuaFileParser : ScriptHandlerBase

@@ -1,5 +1,4 @@
 using FendeZo.Utility;
-using Lua.LanguageService;
 
 /// <summary>
 /// Base for parsers that turn one file into a BlockNode and report files it references through a

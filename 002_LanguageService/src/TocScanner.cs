@@ -1,5 +1,4 @@
 using FendeZo.Utility;
-using Lua.LanguageService;
 
 internal class TocScanner : ScriptScanner
 {

@@ -6,7 +6,6 @@ using System.Xml.XPath;
 using System.Collections.Generic;
 using FendeZo.Utility;
 using FendeZo.Lua.Model;
-using Lua.LanguageService;
 
 internal class UiXmlParser : ScriptHandlerBase
 {

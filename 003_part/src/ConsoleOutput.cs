@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 
 /// <summary>
 /// What a console session is; HistoryEntry keeps the one that created it.

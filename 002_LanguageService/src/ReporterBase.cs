@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the reporters that print a parse's diagnostics.
+/// </summary>
+internal abstract class ReporterBase
+{
+}
