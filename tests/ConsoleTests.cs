@@ -134,7 +134,7 @@ public class ConsoleTests : IDisposable
         WaitFor(t => t.Contains("\nabc\n"));
 
         Choose("btnCmdToolStripItem");
-        WaitFor(t => t.StartsWith("Starting Command prompt...") && t.TrimEnd().EndsWith("#") || t.TrimEnd().EndsWith("$"));
+        WaitFor(t => t.StartsWith("Starting Command prompt...") && (t.TrimEnd().EndsWith("#") || t.TrimEnd().EndsWith("$")));
         Enter("echo hi");
         WaitFor(t => t.Contains("echo hi\nhi\n"));
     }
