@@ -83,8 +83,8 @@ public class ConsoleTests : IDisposable
     {
         var args = new KeyEventArgs(key);
         Call("ConsoleTextBox_KeyDown", args);
-        if (!args.SuppressKeyPress && key == Keys.Back)
-            text.Text = text.Text.Substring(0, text.TextLength - 1);
+        if (!args.SuppressKeyPress && (key == Keys.Back || key == Keys.Delete))
+            text.Text = text.Text.Remove(text.SelectionStart - (key == Keys.Back ? 1 : 0), 1);
     }
 
     /// <summary>
@@ -109,13 +109,18 @@ public class ConsoleTests : IDisposable
         Call("btnCurrentToolStripItem_DropDownOpening", this, EventArgs.Empty);
         Assert.False(Field<ToolStripMenuItem>("btnBenchToolStripItem").Enabled);
         Assert.True(Field<ToolStripMenuItem>("btnBenchAddonToolStripItem").Enabled);
+        var settings = Path.Combine(folder.Path, "settings.xml");
+        File.WriteAllText(settings, File.ReadAllText(settings).Replace("benchType='Bench' value='false'", "benchType='Bench' value='true'"));
+        Call("btnCurrentToolStripItem_DropDownOpening", this, EventArgs.Empty);
+        Assert.True(Field<ToolStripMenuItem>("btnBenchToolStripItem").Enabled);
 
         Choose("btnLuaToolStripItem");
         Assert.Equal("Lua prompt", Field<ToolStripSplitButton>("btnCurrentToolStripItem").Text);
         WaitFor(t => t.StartsWith("Starting Lua prompt...") && t.EndsWith("> "));
         Enter("x = 41");
         Field<ToolStripSplitButton>("btnCurrentToolStripItem").PerformButtonClick();
-        WaitFor(t => t.StartsWith("Starting Lua prompt...") && t.EndsWith("> ") && !t.Contains("x = 41"));
+        // Only the new process's banner follows the start message; the old one's output is dropped.
+        WaitFor(t => t.StartsWith("Starting Lua prompt...\nLua 5.1") && t.EndsWith("> ") && !t.Contains("x = 41"));
         Enter("print(x)");
         WaitFor(t => t.Contains("nil\n"));
     }
@@ -131,7 +136,12 @@ public class ConsoleTests : IDisposable
         text.SelectionStart = text.TextLength;
         Key(Keys.Back);
         Enter("')");
-        WaitFor(t => t.Contains("\nabc\n"));
+        WaitFor(t => t.EndsWith("\nabc\n> "));
+        text.AppendText("xprint(5)");
+        text.Select(text.TextLength - 9, 0);
+        Key(Keys.Delete);
+        Enter("");
+        WaitFor(t => t.Contains("\n5\n"));
 
         Choose("btnCmdToolStripItem");
         WaitFor(t => t.StartsWith("Starting Command prompt...") && (t.TrimEnd().EndsWith("#") || t.TrimEnd().EndsWith("$")));
@@ -149,6 +159,8 @@ public class ConsoleTests : IDisposable
             Enter("n = " + i);
             WaitFor(t => Count("> ") == i + 1);
         }
+        Enter("");
+        WaitFor(t => Count("> ") == 13);
         var history = Field<ConsoleHistoryButton>("cmdHistoryDropDownToolStrip");
         Assert.Equal(10, history.DropDownItems.Count);
         Assert.Equal("n = 2", history.DropDownItems[0].Text);
@@ -162,7 +174,7 @@ public class ConsoleTests : IDisposable
         Assert.EndsWith("> ", text.Text);
 
         history.DropDownItems[0].PerformClick();
-        WaitFor(t => Count("> ") == 13);
+        WaitFor(t => Count("> ") == 14);
         Enter("print(n)");
         WaitFor(t => t.EndsWith("2\n> "));
     }
@@ -186,6 +198,8 @@ public class ConsoleTests : IDisposable
         Assert.EndsWith("> print1234)((", text.Text);
         Field<ToolStripMenuItem>("clearAllToolStripMenuItem").PerformClick();
         Assert.Equal("", text.Text);
+        Enter("print(5)");
+        WaitFor(t => t.Contains("\n5\n"));
     }
 
     [Fact]

@@ -127,8 +127,12 @@ internal sealed class CommandHistory
         historyChanged -= handler;
     }
 
+    /// <summary>
+    /// Records a sent command; an empty line is not kept.
+    /// </summary>
     internal void Add(string text)
     {
+        if (string.IsNullOrEmpty(text)) return;
         var entry = HistoryEntry.Create(text, null);
         entries.Add(entry);
         ResetCursor();

@@ -238,14 +238,14 @@ partial class ConsoleControl
     }
 
     /// <summary>
-    /// Forward, or any active selection, tests caret &lt; InputStart; otherwise it tests caret
-    /// &lt;= InputStart, so Backspace at the first input character counts as outside.
+    /// Any move but Backspace, or any active selection, tests caret &lt; InputStart; Backspace
+    /// tests caret &lt;= InputStart, so Backspace at the first input character counts as outside.
     /// </summary>
     private bool CaretInInputArea(CommandMove move = CommandMove.Forward)
     {
         // Is the cursor before the input area?
         bool passThru =
-            move == CommandMove.Forward ||
+            move != CommandMove.Backspace ||
             this.consoleTextBox.SelectionLength > 0;
         return this.consoleTextBox.SelectionStart < session.InputStart + (passThru ? 0 : 1);
     }

@@ -247,11 +247,11 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     }
 
     /// <summary>
-    /// Clears the text from the output pane.
+    /// Clears the text from the output pane; the input then starts at the empty box's start.
     /// </summary>
     private void clearAllToolStripMenuItem_Click(object sender, EventArgs e)
     {
-        this.consoleTextBox.Clear();
+        this.session.AttachTextBox(this.consoleTextBox);
     }
 
     #endregion

@@ -59,10 +59,12 @@ internal abstract class ConsoleOutput : IDisposable
 
 /// <summary>
 /// Writes into a ConsoleTextBox on the box's own thread, through AppendContent so links show.
+/// Once disposed it writes nothing, so output still on its way from a replaced process is dropped.
 /// </summary>
 internal sealed class TextBoxOutput : ConsoleOutput
 {
     private readonly ConsoleTextBox textBox;
+    private bool disposed;
 
     internal TextBoxOutput(ConsoleTextBox textBox)
     {
@@ -73,9 +75,15 @@ internal sealed class TextBoxOutput : ConsoleOutput
     {
         Func<int> append = () =>
         {
-            textBox.AppendContent(text);
+            if (!disposed) textBox.AppendContent(text);
             return textBox.TextLength;
         };
         return textBox.InvokeRequired ? (int)textBox.Invoke(append) : append();
+    }
+
+    public override void Dispose()
+    {
+        disposed = true;
+        base.Dispose();
     }
 }

@@ -15,7 +15,8 @@ internal sealed class ProcessHost
     private string runtimeName;
 
     /// <summary>
-    /// Raised on a reader thread for each piece of output, and with the reason when a start fails.
+    /// Raised on a reader thread for each piece of output, with the process that wrote it as sender,
+    /// and with the host as sender and the reason when a start fails.
     /// </summary>
     internal event EventHandler<OutputReceivedEventArgs> OutputData;
 
@@ -40,6 +41,15 @@ internal sealed class ProcessHost
     internal string c()
     {
         return runtimeName;
+    }
+
+    /// <summary>
+    /// Whether output from this sender is still to be shown: the host's own, or the running
+    /// process's; output of a process that was replaced is not.
+    /// </summary>
+    internal bool IsCurrent(object sender)
+    {
+        return sender == this || sender == process;
     }
 
     /// <summary>
@@ -69,7 +79,7 @@ internal sealed class ProcessHost
         }
         catch (Exception e)
         {
-            Raise(new OutputReceivedEventArgs(new RuntimeNameException(this, runtimeName + " could not be started.", e).Message + Environment.NewLine));
+            Raise(this, new OutputReceivedEventArgs(new RuntimeNameException(this, runtimeName + " could not be started.", e).Message + Environment.NewLine));
             return false;
         }
         process = started;
@@ -109,7 +119,7 @@ internal sealed class ProcessHost
         }
     }
 
-    private void Stop()
+    internal void Stop()
     {
         Process running = Interlocked.Exchange(ref process, null);
         try
@@ -129,16 +139,15 @@ internal sealed class ProcessHost
             int count;
             while ((count = reader.Read(buffer, 0, buffer.Length)) > 0)
             {
-                // Output of a process that was replaced is dropped.
-                if (process == owner) Raise(new OutputReceivedEventArgs(new string(buffer, 0, count)));
+                Raise(owner, new OutputReceivedEventArgs(new string(buffer, 0, count)));
             }
         }) { IsBackground = true };
         thread.Start();
         return thread;
     }
 
-    private void Raise(OutputReceivedEventArgs args)
+    private void Raise(object sender, OutputReceivedEventArgs args)
     {
-        if (OutputData != null) OutputData(this, args);
+        if (OutputData != null) OutputData(sender, args);
     }
 }

@@ -6,17 +6,17 @@ using System.Xml.Linq;
 /// <summary>
 /// The console's settings, read from an XML file of Setting elements. A Setting with a benchType
 /// holds that shell's value, one without it the value for all; values may name environment
-/// variables as %NAME%.
+/// variables as %NAME%. The file is read each time a value is asked for, so changes show at once.
 /// </summary>
 internal sealed class SettingsStore
 {
     internal const string FileName = "ConsoleSettings.xml";
 
-    private readonly XElement root;
+    private readonly string path;
 
     internal SettingsStore(string path)
     {
-        root = XDocument.Load(path).Root;
+        this.path = path;
     }
 
     /// <summary>
@@ -25,7 +25,7 @@ internal sealed class SettingsStore
     /// </summary>
     internal T GetValue<T>(string name, string benchType)
     {
-        var found = root.Elements("Setting").Where(e => (string)e.Attribute("name") == name);
+        var found = XDocument.Load(path).Root.Elements("Setting").Where(e => (string)e.Attribute("name") == name);
         var setting = found.FirstOrDefault(e => benchType != null && (string)e.Attribute("benchType") == benchType)
             ?? found.FirstOrDefault(e => e.Attribute("benchType") == null);
         if (setting == null) return default(T);
