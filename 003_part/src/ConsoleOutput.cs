@@ -37,9 +37,10 @@ internal abstract class ConsoleOutput : IDisposable
     }
 
     /// <summary>
-    /// Writes output as it comes from the process.
+    /// Writes output as it comes from the process. A writer on another thread passes written, which
+    /// gets the new end in the same step as the append, before the box handles another key.
     /// </summary>
-    internal abstract int Write(string text);
+    internal abstract int Write(string text, Action<int> written = null);
 
     internal int WriteLine(string text)
     {
@@ -71,11 +72,15 @@ internal sealed class TextBoxOutput : ConsoleOutput
         this.textBox = textBox;
     }
 
-    internal override int Write(string text)
+    internal override int Write(string text, Action<int> written = null)
     {
         Func<int> append = () =>
         {
-            if (!disposed) textBox.AppendContent(text);
+            if (!disposed)
+            {
+                textBox.AppendContent(text);
+                if (written != null) written(textBox.TextLength);
+            }
             return textBox.TextLength;
         };
         return textBox.InvokeRequired ? (int)textBox.Invoke(append) : append();

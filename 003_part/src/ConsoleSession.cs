@@ -51,13 +51,14 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
         // One input entry is kept for the whole session and only reset, never replaced.
         this.command = HistoryEntry.Create(string.Empty, this);
         // The process's output reaches the session's output as it comes, the input starting after
-        // it, and the process's end ends the session. The output is taken before the host is asked
-        // whether the process still runs, and StartSession stops the old process before it attaches
-        // a new output, so what a replaced process wrote never reaches the new output.
+        // it (set on the box's thread in the step that appends it), and the process's end ends the
+        // session. The output is taken before the host is asked whether the process still runs, and
+        // StartSession stops the old process before it attaches a new output, so what a replaced
+        // process wrote never reaches the new output.
         host.OutputData += (s, e) =>
         {
             ConsoleOutput to = this.output;
-            if (host.IsCurrent(s)) this.InputStart = to.Write(e.Text);
+            if (host.IsCurrent(s)) to.Write(e.Text, end => this.InputStart = end);
         };
         host.Exited += (s, e) => this.output.OnOutputReceived(e.GetMessage());
     }
