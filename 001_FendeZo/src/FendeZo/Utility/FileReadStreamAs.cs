@@ -108,6 +108,10 @@ namespace FendeZo.Utility
         {
             if (m_CanSeek)
             {
+                // The handle is past the whole buffer, so a relative offset is taken back by the
+                // bytes still pending to count from the logical position.
+                if (origin == SeekOrigin.Current && m_bufferLength != 0L)
+                    offset -= m_bufferLimit - m_bufferLength;
                 m_Pos = FileAs.SeekFile(this.m_FileHandle, offset, origin);
                 m_bufferLength = 0L;
                 return m_Pos;

@@ -39,7 +39,7 @@ namespace FendeZo.Utility
             var nl3 = nl1 > nl2 ? nl1 : nl2;
             // Moves i to one past the last '\n' or '\r' at or before i, or to 0 when there is
             // none.
-            i = nl3 < 0 ? 0 : nl3 > 0 ? nl3 + 1 : nl3;
+            i = nl3 < 0 ? 0 : nl3 + 1;
             return i >= start && i < end;
         }
 
@@ -47,7 +47,7 @@ namespace FendeZo.Utility
         {
             var nl1 = Text.IndexOf('\n', i);
             var nl2 = Text.IndexOf('\r', i);
-            i = nl1 < nl2 && nl1 != -1 ? nl1 : nl2;
+            i = nl1 != -1 && (nl1 < nl2 || nl2 == -1) ? nl1 : nl2;
             return i >= start && i < end;
         }
 

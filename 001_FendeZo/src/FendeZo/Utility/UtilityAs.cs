@@ -58,6 +58,10 @@ namespace FendeZo.Utility
                 size = ConvertAs.Int32(bytes, index);
                 var temp = index + 4;
                 len = ConvertAs.Int32(bytes, temp);
+                // A record that does not move the index on, such as trailing zero padding, ends
+                // the search.
+                if (size + len <= 0)
+                    break;
 
                 if (len >= 8)
                 {

@@ -172,6 +172,18 @@ namespace FendeZo.Services.Project
 			catch
 			{
 			}
+			finally
+			{
+				// The selection hands out counted references, which are released here.
+				if (pUnkHierarchy != IntPtr.Zero)
+				{
+					Marshal.Release(pUnkHierarchy);
+				}
+				if (zero != IntPtr.Zero)
+				{
+					Marshal.Release(zero);
+				}
+			}
 			// Any exception from the selection or COM calls is swallowed and reported as no
 			// selection.
 			return null;
