@@ -125,9 +125,8 @@ internal sealed class IntHashTable
     {
       int[] numArray = new int[this.element_count];
       int index1 = 0;
-      // Only bucket slots below maximum_size are scanned, so keys that sit in overflow cells are
-      // skipped and their array entries stay 0.
-      for (int index2 = 0; index2 < this.maximum_size; ++index2)
+      // The bucket slots and the overflow cells in use, up to free_count, are scanned.
+      for (int index2 = 0; index2 < this.free_count; ++index2)
       {
         if (this.keys[index2] != 0)
           numArray[index1++] = this.keys[index2];

@@ -127,8 +127,6 @@ internal sealed class SourceSpan : IEquatable<SourceSpan>
 			{
 				return existing;
 			}
-			endColumn = existing.endColumn;
-			endLine = existing.endLine;
 		}
 		return new SourceSpan(startLine, startColumn, endLine, endColumn);
 	}
