@@ -238,6 +238,10 @@ public class ConsoleTests : IDisposable
         Field<ToolStripMenuItem>("StartAddOnMenuItem").PerformClick();
         WaitFor(t => t.StartsWith("Starting bench for Demo (http://localhost/demo)...") && t.EndsWith("> "));
         Enter("print(Greet('bench'))");
-        WaitFor(t => t.Contains("\nHello, bench\n"));
+        WaitFor(t => t.EndsWith("\nHello, bench\n> "));
+        // Without URL detection the link is written as RTF; here it starts the line.
+        text.DetectUrls = false;
+        text.AppendContent(@"#Demo;C:\AddOns\{Demo}.lua# loaded" + "\n");
+        Assert.EndsWith("> Demo loaded\n", text.Text);
     }
 }

@@ -70,6 +70,10 @@ internal sealed class ConsoleTextBox : RichTextBox
                 {
                     text = text.Substring(num + 1);
                 }
+                if (this.linkProcess != null)
+                {
+                    this.linkProcess.Dispose();
+                }
                 this.linkProcess = Process.Start(text);
             }
             catch
@@ -101,9 +105,11 @@ internal sealed class ConsoleTextBox : RichTextBox
             }
             else
             {
-                this.AppendText(A_0.Substring(0, num2 - 1) + " ");
+                this.AppendText(A_0.Substring(0, num2));
                 int selectionStart = this.SelectionStart;
-                this.SelectedRtf = "{\\rtf1\\ansi " + text2 + "\\v #" + text + "\\v0}";
+                // Backslashes and braces are RTF's own, so they are escaped to show as text.
+                Func<string, string> rtf = s => s.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
+                this.SelectedRtf = "{\\rtf1\\ansi " + rtf(text2) + "\\v #" + rtf(text) + "\\v0}";
                 int num4 = text2.Length + text.Length + 1;
                 this.Select(selectionStart, num4);
                 this.SetSelectionStyle(32u, 32u);
