@@ -12,7 +12,7 @@ namespace Lua.LanguageService
         /// <summary>
         /// The block's span in its source.
         /// </summary>
-        SourceSpan e();
+        SourceSpan GetSpan();
     }
 }
 
@@ -44,7 +44,7 @@ internal sealed class BlockNode : IBlockOwner
         Errors = new List<ParseError4>(errors);
     }
 
-    public SourceSpan e()
+    public SourceSpan GetSpan()
     {
         return Location;
     }

@@ -8,7 +8,7 @@ using FendeZo.Utility.Controls;
 internal sealed class ConsoleTextBox : RichTextBox
 {
     [DllImport("user32.dll", CharSet = CharSet.Auto)]
-    private static extern IntPtr SendMessage(IntPtr A_0, int A_1, IntPtr A_2, IntPtr A_3);
+    private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
     protected override void WndProc(ref Message m)
     {
@@ -48,14 +48,14 @@ internal sealed class ConsoleTextBox : RichTextBox
         }
     }
 
-    internal void AppendContent(string A_0)
+    internal void AppendContent(string text)
     {
-        if (this.linkPattern.Match(A_0).Success)
+        if (this.linkPattern.Match(text).Success)
         {
-            this.AppendLink(A_0);
+            this.AppendLink(text);
             return;
         }
-        this.AppendText(A_0);
+        this.AppendText(text);
     }
 
     protected override void OnLinkClicked(LinkClickedEventArgs e)
@@ -65,10 +65,10 @@ internal sealed class ConsoleTextBox : RichTextBox
             try
             {
                 string text = e.LinkText;
-                int num = text.LastIndexOf('#');
-                if (num != -1)
+                int hash = text.LastIndexOf('#');
+                if (hash != -1)
                 {
-                    text = text.Substring(num + 1);
+                    text = text.Substring(hash + 1);
                 }
                 if (this.linkProcess != null)
                 {
@@ -83,38 +83,38 @@ internal sealed class ConsoleTextBox : RichTextBox
         base.OnLinkClicked(e);
     }
 
-    private void AppendLink(string A_0)
+    private void AppendLink(string text)
     {
-        if (A_0 == null || A_0.Length == 0)
+        if (text == null || text.Length == 0)
         {
             return;
         }
         try
         {
-            string value = this.linkPattern.Match(A_0).Groups[0].Captures[0].Value;
-            int num = value.LastIndexOf('#');
-            int num2 = value.IndexOf('#');
-            int num3 = value.LastIndexOf(';');
-            string text = value.Substring(num3 + 1, num - num3 - 1).Trim();
-            string text2 = value.Substring(num2 + 1, num3 - 1).Trim();
-            num = A_0.LastIndexOf('#');
-            num2 = A_0.IndexOf('#');
+            string value = this.linkPattern.Match(text).Groups[0].Captures[0].Value;
+            int end = value.LastIndexOf('#');
+            int start = value.IndexOf('#');
+            int separator = value.LastIndexOf(';');
+            string target = value.Substring(separator + 1, end - separator - 1).Trim();
+            string label = value.Substring(start + 1, separator - 1).Trim();
+            end = text.LastIndexOf('#');
+            start = text.IndexOf('#');
             if (this.DetectUrls)
             {
-                this.AppendText(string.Format("{0} ({1}){2}", A_0.Substring(0, num2) + text2, text, A_0.Substring(num + 1)));
+                this.AppendText(string.Format("{0} ({1}){2}", text.Substring(0, start) + label, target, text.Substring(end + 1)));
             }
             else
             {
-                this.AppendText(A_0.Substring(0, num2));
+                this.AppendText(text.Substring(0, start));
                 int selectionStart = this.SelectionStart;
                 // Backslashes and braces are RTF's own, so they are escaped to show as text.
                 Func<string, string> rtf = s => s.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
-                this.SelectedRtf = "{\\rtf1\\ansi " + rtf(text2) + "\\v #" + rtf(text) + "\\v0}";
-                int num4 = text2.Length + text.Length + 1;
-                this.Select(selectionStart, num4);
+                this.SelectedRtf = "{\\rtf1\\ansi " + rtf(label) + "\\v #" + rtf(target) + "\\v0}";
+                int length = label.Length + target.Length + 1;
+                this.Select(selectionStart, length);
                 this.SetSelectionStyle(32u, 32u);
-                this.Select(selectionStart + num4, 0);
-                this.AppendText(A_0.Substring(num + 1));
+                this.Select(selectionStart + length, 0);
+                this.AppendText(text.Substring(end + 1));
             }
         }
         catch
@@ -314,9 +314,9 @@ internal sealed class ConsoleTextBox : RichTextBox
 
 internal class HistorySelectedEventArgs : EventArgs
 {
-    public HistorySelectedEventArgs(HistoryEntry A_0)
+    public HistorySelectedEventArgs(HistoryEntry target)
     {
-        this.Target = A_0;
+        this.Target = target;
     }
 
     public HistoryEntry Target

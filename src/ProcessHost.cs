@@ -38,7 +38,7 @@ internal sealed class ProcessHost
     /// <summary>
     /// The name of the runtime last started.
     /// </summary>
-    internal string c()
+    internal string GetRuntimeName()
     {
         return runtimeName;
     }

@@ -35,7 +35,7 @@ internal class RuntimeNameException : Exception
         // A null host leaves the runtime name null rather than throwing.
         if (host != null)
         {
-            SetRuntimeName(host.c());
+            SetRuntimeName(host.GetRuntimeName());
         }
     }
 

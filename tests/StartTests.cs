@@ -47,7 +47,7 @@ public class StartTests
             Assert.Null(start.ParseFile("None.lua", reporter));
 
             using (var about = new AboutBox())
-                Assert.Same(host, about.f());
+                Assert.Same(host, about.GetServiceProvider());
 
             Environment.SetEnvironmentVariable("FENDEZO_TOOLS", ConsoleTests.Stubs);
             using (var window = new Form())

@@ -40,7 +40,7 @@ namespace FendeZo.Services
 		private void LoadTitle()
 		{
 			Guid _package = new Guid("{7e361fa5-5f74-4e66-aa8c-6de4f29de022}");
-			IServiceProvider serviceProvider = this.f();
+			IServiceProvider serviceProvider = this.GetServiceProvider();
 			if (((serviceProvider == null) ? null : (serviceProvider.GetService(typeof(IVsShell)) as IVsShell)) == null)
 			{
 				return;
@@ -61,7 +61,7 @@ namespace FendeZo.Services
 
 		private void LoadRegistration()
 		{
-			using (RegistryKey key = this.f().a("Registration"))
+			using (RegistryKey key = this.GetServiceProvider().OpenRegistryKey("Registration"))
 			{
 				string username = key.GetValue("UserName") as string;
 				string pid = key.GetValue("PIDKEY") as string;
@@ -80,7 +80,7 @@ namespace FendeZo.Services
 
 		private void LoadInstalledProducts()
 		{
-			IServiceProvider serviceProvider = this.f();
+			IServiceProvider serviceProvider = this.GetServiceProvider();
 			IVsShell vsShell = ((serviceProvider == null) ? null : (serviceProvider.GetService(typeof(IVsShell)) as IVsShell));
 			if (vsShell == null)
 			{
@@ -91,7 +91,7 @@ namespace FendeZo.Services
 			try
 			{
 				this.productList.BeginUpdate();
-				installedProducts = this.f().a("InstalledProducts");
+				installedProducts = this.GetServiceProvider().OpenRegistryKey("InstalledProducts");
 				string[] subKeys = installedProducts.GetSubKeyNames();
 				IVsResourceManager manager = serviceProvider.GetService(typeof(SVsResourceManager)) as IVsResourceManager;
 				ListBox.ObjectCollection items = this.productList.Items;
@@ -243,7 +243,7 @@ namespace FendeZo.Services
 			// The icon is loaded the first time the item is selected and then cached on the item.
 			if (item.Icon == null)
 			{
-				IServiceProvider serviceProvider = this.f();
+				IServiceProvider serviceProvider = this.GetServiceProvider();
 				IVsResourceManager manager = ((serviceProvider == null) ? null : (serviceProvider.GetService(typeof(SVsResourceManager)) as IVsResourceManager));
 				IntPtr hIcon;
 				if (TryLoadResourceIcon(manager, item.Id, item.Path, 32, out hIcon))

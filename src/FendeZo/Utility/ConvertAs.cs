@@ -8,12 +8,12 @@ namespace FendeZo.Utility
 		public const bool IsLittleEndian = true;
 
 		/// <summary>
-		/// Packs the low byte of each argument, A_0 lowest, e.g. (0x12,0x34,0x56,0x78) gives
+		/// Packs the low byte of each argument, b0 lowest, e.g. (0x12,0x34,0x56,0x78) gives
 		/// 0x78563412.
 		/// </summary>
-		internal static uint MakeUInt32(uint A_0, uint A_1, uint A_2, uint A_3)
+		internal static uint MakeUInt32(uint b0, uint b1, uint b2, uint b3)
 		{
-			return (A_0 & 0xFF) | ((A_1 & 0xFF) << 8) | ((A_2 & 0xFF) << 16) | ((A_3 & 0xFF) << 24);
+			return (b0 & 0xFF) | ((b1 & 0xFF) << 8) | ((b2 & 0xFF) << 16) | ((b3 & 0xFF) << 24);
 		}
 
 		public static int Int32(byte[] b, int i)

@@ -84,22 +84,22 @@ namespace FendeZo.Utility
 			return new Point(LowWord(value), HighWord(value));
 		}
 
-		internal static int GetIntValue(IntPtr A_0)
+		internal static int GetIntValue(IntPtr value)
 		{
-			return (int)(long)A_0;
+			return (int)(long)value;
 		}
 
-		internal static int LowWord(IntPtr A_0)
+		internal static int LowWord(IntPtr value)
 		{
 			// The low 16 bits are sign-extended, so screen coordinates left of or above the origin
 			// stay negative.
-			return (int)(short)(int)(long)A_0;
+			return (int)(short)(int)(long)value;
 		}
 
-		internal static int HighWord(IntPtr A_0)
+		internal static int HighWord(IntPtr value)
 		{
 			// The high 16 bits are sign-extended too, e.g. 0xFFFF0005 gives a Y of -1.
-			return (int)(short)(((int)(long)A_0 >> 16) & 0xFFFF);
+			return (int)(short)(((int)(long)value >> 16) & 0xFFFF);
 		}
 
 		[TargetedPatchingOptOut("Performance critical to inline across NGen image boundaries")]
@@ -110,10 +110,10 @@ namespace FendeZo.Utility
 			return (IntPtr)((point.Y << 16) | (point.X & 0xFFFF));
 		}
 
-		internal static IntPtr MakeLParamFromInts(int A_0, int A_1)
+		internal static IntPtr MakeLParamFromInts(int low, int high)
 		{
-			// A_0 becomes the low word and A_1 the high word, e.g. (3, 4) gives 0x00040003.
-			return (IntPtr)((A_1 << 16) | (A_0 & 0xFFFF));
+			// low becomes the low word and high the high word, e.g. (3, 4) gives 0x00040003.
+			return (IntPtr)((high << 16) | (low & 0xFFFF));
 		}
 	}
 }

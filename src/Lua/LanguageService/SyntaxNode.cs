@@ -66,7 +66,7 @@ namespace Lua.LanguageService
             if (parent == null)
                 return null;
 
-            return SourceSpan.Normalize(parent.e());
+            return SourceSpan.Normalize(parent.GetSpan());
         }
 
         #endregion

@@ -23,14 +23,14 @@ namespace FendeZo.Utility.Controls
     }
 
     /// <summary>
-    /// Form of the add-in's dialogs; f() gives the host's service provider, which the start hands
-    /// over.
+    /// Form of the add-in's dialogs; GetServiceProvider() gives the host's service provider, which
+    /// the start hands over.
     /// </summary>
     public class BaseDialog : Form
     {
         internal static IServiceProvider HostServices;
 
-        internal IServiceProvider f()
+        internal IServiceProvider GetServiceProvider()
         {
             return HostServices;
         }

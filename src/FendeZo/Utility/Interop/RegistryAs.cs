@@ -10,7 +10,7 @@ namespace FendeZo.Utility.Interop
         /// Opens name under the host's registry root (the shell's virtual registry root, a path
         /// under the current user); null when the host or the key is missing.
         /// </summary>
-        public static RegistryKey a(this IServiceProvider provider, string name)
+        public static RegistryKey OpenRegistryKey(this IServiceProvider provider, string name)
         {
             var shell = provider == null ? null : provider.GetService(typeof(IVsShell)) as IVsShell;
             object root;
