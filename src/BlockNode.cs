@@ -24,14 +24,14 @@ internal sealed class BlockNode : IBlockOwner
 {
     internal readonly List<Declaration> Declarations = new List<Declaration>();
     internal readonly List<BlockNode> Blocks = new List<BlockNode>();
-    internal readonly List<ParseError4> Errors;
+    internal readonly List<ParseError> Errors;
     internal IBlockOwner Parent;
     internal SourceSpan Location;
     internal string SourceUri;
 
     internal BlockNode()
     {
-        Errors = new List<ParseError4>();
+        Errors = new List<ParseError>();
     }
 
     internal BlockNode(IBlockOwner parent) : this()
@@ -39,9 +39,9 @@ internal sealed class BlockNode : IBlockOwner
         AttachTo(parent);
     }
 
-    internal BlockNode(List<ParseError4> errors)
+    internal BlockNode(List<ParseError> errors)
     {
-        Errors = new List<ParseError4>(errors);
+        Errors = new List<ParseError>(errors);
     }
 
     public SourceSpan GetSpan()

@@ -7,7 +7,7 @@ using Lua.LanguageService;
 
 /// <summary>
 /// Parses one Lua 5.1 chunk into syntax nodes owned by blocks, collecting syntax errors as
-/// ParseError4. After an error the statement is dropped and parsing goes on at the next line that
+/// ParseError. After an error the statement is dropped and parsing goes on at the next line that
 /// starts a statement, so the declarations before it are kept.
 /// </summary>
 internal abstract class ModelBuilderBase
@@ -58,7 +58,7 @@ internal abstract class ModelBuilderBase
     private BlockNode rootNode;
     private BlockNode block;
     private SyntaxNode syntaxRoot;
-    private readonly List<ParseError4> errors = new List<ParseError4>();
+    private readonly List<ParseError> errors = new List<ParseError>();
 
     internal abstract IBlockOwner CreateResult();
 
@@ -79,7 +79,7 @@ internal abstract class ModelBuilderBase
     /// <summary>
     /// The syntax errors of the last parse, by line and column.
     /// </summary>
-    internal List<ParseError4> GetAstErrors()
+    internal List<ParseError> GetAstErrors()
     {
         return errors;
     }
@@ -593,7 +593,7 @@ internal abstract class ModelBuilderBase
 
     private SyntaxError LexError(string message, int errorLine, int errorColumn, int length)
     {
-        errors.Add(new ParseError4(message, errorLine, errorColumn, length, false));
+        errors.Add(new ParseError(message, errorLine, errorColumn, length, false));
         return new SyntaxError(message);
     }
 
@@ -602,7 +602,7 @@ internal abstract class ModelBuilderBase
     /// </summary>
     private void Recover(SyntaxError error)
     {
-        int errorLine = errors[errors.Count - 1].GetMajor();
+        int errorLine = errors[errors.Count - 1].GetLine();
         while (true)
         {
             try
@@ -614,7 +614,7 @@ internal abstract class ModelBuilderBase
             }
             catch (SyntaxError)
             {
-                errorLine = errors[errors.Count - 1].GetMajor();
+                errorLine = errors[errors.Count - 1].GetLine();
             }
         }
     }

@@ -63,10 +63,10 @@ public class LuaModelTests
         LuaModelBuilder builder = null;
         var root = LuaModelBuilder.Parse(ref builder, code.ToCharArray(), 0, code.Length);
         Assert.Equal(new[] { "a" }, root.Declarations.Select(d => d.Name));
-        Assert.Equal(new[] { "2:11", "3:11", "5:1" }, root.Errors.Select(e => e.GetMajor() + ":" + e.GetMinor()));
-        Assert.Equal("unexpected symbol near '='", root.Errors[0].GetLabel());
-        Assert.StartsWith("unfinished string", root.Errors[1].GetLabel());
-        Assert.Equal("'end' expected (to close 'if' at line 4) near '<eof>'", root.Errors[2].GetLabel());
+        Assert.Equal(new[] { "2:11", "3:11", "5:1" }, root.Errors.Select(e => e.GetLine() + ":" + e.GetColumn()));
+        Assert.Equal("unexpected symbol near '='", root.Errors[0].GetMessage());
+        Assert.StartsWith("unfinished string", root.Errors[1].GetMessage());
+        Assert.Equal("'end' expected (to close 'if' at line 4) near '<eof>'", root.Errors[2].GetMessage());
 
         var reporter = new DiagnosticReporter();
         var errors = new StringWriter();
@@ -75,7 +75,7 @@ public class LuaModelTests
         try
         {
             foreach (var error in root.Errors)
-                reporter.WriteDiagnostic(error.GetLabel(), error.GetMajor(), error.GetMinor(), error.GetBuild(), error.IsPreview());
+                reporter.WriteDiagnostic(error.GetMessage(), error.GetLine(), error.GetColumn(), error.GetLength(), error.IsWarning());
         }
         finally
         {

@@ -76,7 +76,7 @@ namespace FendeZo.Services
             var result = parser.LoadDocument(file, files);
             if (result != null)
                 foreach (var error in ((BlockNode)result.GetValue()).Errors)
-                    reporter.WriteDiagnostic(error.GetLabel(), error.GetMajor(), error.GetMinor(), error.GetBuild(), error.IsPreview());
+                    reporter.WriteDiagnostic(error.GetMessage(), error.GetLine(), error.GetColumn(), error.GetLength(), error.IsWarning());
             return result;
         }
     }

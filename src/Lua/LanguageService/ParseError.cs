@@ -6,7 +6,7 @@ namespace Lua.LanguageService;
 /// Diagnostic from checking a script. Ordering and matching use only line and column, so message,
 /// length and warning flag never affect sort order or equality.
 /// </summary>
-internal sealed class ParseError4 : IComparable<ParseError4>
+internal sealed class ParseError : IComparable<ParseError>
 {
     internal const int LowThreshold = 50;
 
@@ -22,7 +22,7 @@ internal sealed class ParseError4 : IComparable<ParseError4>
 
     private readonly string message;
 
-    public ParseError4(string message, int line, int column, int length, bool isWarning)
+    public ParseError(string message, int line, int column, int length, bool isWarning)
     {
         this.message = message;
         this.line = line;
@@ -31,27 +31,27 @@ internal sealed class ParseError4 : IComparable<ParseError4>
         this.isWarning = isWarning;
     }
 
-    public string GetLabel()
+    public string GetMessage()
     {
         return message;
     }
 
-    public int GetMajor()
+    public int GetLine()
     {
         return line;
     }
 
-    public int GetMinor()
+    public int GetColumn()
     {
         return column;
     }
 
-    public int GetBuild()
+    public int GetLength()
     {
         return length;
     }
 
-    public bool IsPreview()
+    public bool IsWarning()
     {
         return isWarning;
     }
@@ -60,7 +60,7 @@ internal sealed class ParseError4 : IComparable<ParseError4>
     /// Sorts by line, then column; equal positions return 0 even when messages differ. A null
     /// argument throws.
     /// </summary>
-    public int CompareTo(ParseError4 error)
+    public int CompareTo(ParseError error)
     {
         if (line < error.line)
         {
@@ -88,7 +88,7 @@ internal sealed class ParseError4 : IComparable<ParseError4>
     /// <summary>
     /// Agrees with CompareTo returning 0: same line and column counts as a match.
     /// </summary>
-    public bool IsSameVersion(ParseError4 other)
+    public bool IsSamePosition(ParseError other)
     {
         return line == other.line && column == other.column;
     }
