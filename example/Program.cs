@@ -61,7 +61,7 @@ static class Program
                     Console.Error.WriteLine("cannot read " + args[1]);
                     return 1;
                 }
-                Print((BlockNode)block.GetValue(), "");
+                Print((BlockNode)block.GetRoot(), "");
                 return reporter.ErrorCount == 0 ? 0 : 1;
         }
     }

@@ -60,7 +60,7 @@ internal sealed class BlockNode : IBlockOwner
     /// <summary>
     /// The outermost block above this one, or this one when it has no parent.
     /// </summary>
-    internal IBlockOwner GetValue()
+    internal IBlockOwner GetRoot()
     {
         IBlockOwner top = this;
         BlockNode block;

@@ -12,7 +12,7 @@ static class DeclarationFlusher
 	/// </summary>
 	internal static void CollectDeclarations(SyntaxNode ast, List<SyntaxNode> nodePool, List<Declaration> declPool)
 	{
-		if (ast == null || !(ast.Token is BlockNode))
+		if (ast == null || !(ast.Owner is BlockNode))
 			return;
 
 		ConvertNodes(ast, nodePool, declPool);
@@ -37,7 +37,7 @@ static class DeclarationFlusher
 				nodePool.RemoveRange(j, nodePool.Count - j);
 
 			var t = node.GetType();
-			var nested = node.Token as BlockNode;
+			var nested = node.Owner as BlockNode;
 			// Exact type match, so subclasses of these node types are not converted here.
 			if (t == typeof(ExpressionStatement))
 				ConvertExpressionStatement(nested, node as ExpressionStatement, declPool);
@@ -65,7 +65,7 @@ static class DeclarationFlusher
 
 	private static void ConvertFunctionExpression(BlockNode nested, FunctionExpression node, List<Declaration> declPool)
 	{
-		BlockNode parent = node.GetToken() as BlockNode;
+		BlockNode parent = node.GetOwner() as BlockNode;
 		if (parent == null)
 			return;
 
@@ -78,7 +78,7 @@ static class DeclarationFlusher
 
 	private static void ConvertAssignmentStatement(BlockNode nested, AssignmentStatement node, List<Declaration> declPool)
 	{
-		BlockNode parent = node.GetToken() as BlockNode;
+		BlockNode parent = node.GetOwner() as BlockNode;
 
 		if (parent != null)
 			node.GetDeclarations(declPool, true);
@@ -100,7 +100,7 @@ static class DeclarationFlusher
 
 	private static void ConvertLocalStatement(BlockNode nested, LocalStatement node, List<Declaration> declPool)
 	{
-		BlockNode parent = node.GetToken() as BlockNode;
+		BlockNode parent = node.GetOwner() as BlockNode;
 		if (parent == null)
 			return;
 

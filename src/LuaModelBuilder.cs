@@ -50,8 +50,8 @@ internal sealed class DiagnosticReporter : ReporterBase
 /// <remarks>Builds the block model of a chunk and collects its declarations</remarks>
 internal sealed class LuaModelBuilder : ModelBuilderBase
 {
-  private List<SyntaxNode> parameters_list;
-  private List<Declaration> local_decls_list;
+  private List<SyntaxNode> node_pool;
+  private List<Declaration> declaration_pool;
 
   private LuaModelBuilder()
   {
@@ -69,30 +69,30 @@ internal sealed class LuaModelBuilder : ModelBuilderBase
     // If the base collection fails, the lists are not touched and the method returns false.
     if (!base.CollectDeclarations())
       return false;
-    // The lists are created once and reused across parses. Prepare clears only parameters_list, so
-    // local_decls_list keeps growing from one parse to the next.
-    if (this.parameters_list == null)
+    // The lists are created once and reused across parses. Prepare clears only node_pool, so
+    // declaration_pool keeps growing from one parse to the next.
+    if (this.node_pool == null)
     {
-        this.parameters_list = new List<SyntaxNode>(200);
-      this.local_decls_list = new List<Declaration>();
+      this.node_pool = new List<SyntaxNode>(200);
+      this.declaration_pool = new List<Declaration>();
     }
-    DeclarationFlusher.CollectDeclarations(this.GetSyntaxRoot(), this.parameters_list, this.local_decls_list);
+    DeclarationFlusher.CollectDeclarations(this.GetSyntaxRoot(), this.node_pool, this.declaration_pool);
     return true;
   }
 
   /// <summary>Parse a chunk/module and return it</summary>
-  internal static BlockNode Parse(ref LuaModelBuilder parser, char[] codebytes, int index, int size)
+  internal static BlockNode Parse(ref LuaModelBuilder parser, char[] chars, int index, int size)
   {
     // The ref parameter lets a caller reuse one builder. If null is passed, a new builder is
     // created and returned through the same parameter.
-    LuaModelBuilder.Prepare(ref parser, codebytes, index, size);
+    LuaModelBuilder.Prepare(ref parser, chars, index, size);
     parser.CollectDeclarations();
     // The return value of CollectDeclarations is ignored, so a failed parse still returns the root
     // node.
     return (object) parser.GetRootNode() as BlockNode;
   }
 
-  internal static void Prepare(ref LuaModelBuilder parser, char[] codebytes, int index, int size)
+  internal static void Prepare(ref LuaModelBuilder parser, char[] chars, int index, int size)
   {
     if (parser == null)
     {
@@ -103,10 +103,10 @@ internal sealed class LuaModelBuilder : ModelBuilderBase
       // The builder is reset before a new root is set, so nodes from the previous parse are not
       // kept.
       parser.Cleanup();
-      if (parser.parameters_list != null)
-        parser.parameters_list.Clear();
+      if (parser.node_pool != null)
+        parser.node_pool.Clear();
     }
     parser.SetRootNode(new BlockNode());
-    parser.AddDependency(codebytes, index, size);
+    parser.SetSource(chars, index, size);
   }
 }

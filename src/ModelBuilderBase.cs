@@ -63,7 +63,7 @@ internal abstract class ModelBuilderBase
     internal abstract IBlockOwner CreateResult();
 
     /// <summary>
-    /// Parses the source given to AddDependency into the root block and adds the result with its
+    /// Parses the source given to SetSource into the root block and adds the result with its
     /// errors; false when there is no source.
     /// </summary>
     internal virtual bool CollectDeclarations()
@@ -110,7 +110,7 @@ internal abstract class ModelBuilderBase
     /// <summary>
     /// Sets the code to parse: count chars of buffer from index.
     /// </summary>
-    internal void AddDependency(char[] buffer, int index, int count)
+    internal void SetSource(char[] buffer, int index, int count)
     {
         source = buffer;
         position = index;
@@ -165,7 +165,7 @@ internal abstract class ModelBuilderBase
     {
         var outer = block;
         var own = block = new BlockNode(outer);
-        if (names != null) names.Token = own;
+        if (names != null) names.Owner = own;
         SyntaxNode statements = null;
         ParseStatements(ref statements);
         block = outer;
@@ -208,7 +208,7 @@ internal abstract class ModelBuilderBase
                     var outer = block;
                     var body = ParseBody(current.Span);
                     Match(Kw("until"), "repeat", start);
-                    block = (BlockNode)body.Token;
+                    block = (BlockNode)body.Owner;
                     var condition = ParseExpression();
                     block = outer;
                     return Node(new ControlStatement(SourceSpan.SpanFromTo(start.Span, condition.GetSpan()), "repeat", new List<SyntaxNode> { body, condition }));
@@ -371,7 +371,7 @@ internal abstract class ModelBuilderBase
             var op = current.Text;
             Advance();
             var right = ParseExpression(priority % 16);
-            var binary = new BinaryExpression(SourceSpan.SpanFromTo(left.GetSpan(), right.GetSpan())) { Token = block };
+            var binary = new BinaryExpression(SourceSpan.SpanFromTo(left.GetSpan(), right.GetSpan())) { Owner = block };
             binary.SetOperator(op);
             binary.SetLeft(left);
             binary.SetRight(right);
@@ -544,7 +544,7 @@ internal abstract class ModelBuilderBase
 
     private T Node<T>(T node) where T : SyntaxNode
     {
-        if (node.Token == null) node.Token = block;
+        if (node.Owner == null) node.Owner = block;
         return node;
     }
 

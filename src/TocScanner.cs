@@ -28,7 +28,7 @@ internal class TocScanner : ScriptScanner
             if (block != null)
             {
                 block.SetSourceUri(uri);
-                tree.ConcatenateScript(block.GetValue());
+                tree.ConcatenateScript(block.GetRoot());
             }
         }
         catch

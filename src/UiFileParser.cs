@@ -38,7 +38,7 @@ class UiFileParser : ScriptHandlerBase
 		if (reader == null)
 			return null;
 
-		// Declarations are added to a fresh chunk whose parent is an empty block, so GetValue gives
+		// Declarations are added to a fresh chunk whose parent is an empty block, so GetRoot gives
 		// a shared root for included files.
 		BlockNode chunk = new BlockNode((IBlockOwner)new BlockNode());
 
@@ -63,7 +63,7 @@ class UiFileParser : ScriptHandlerBase
 				string childFile = Path.Combine(directory2, file);
 				// Each referenced file is passed to the callback with a path relative to this
 				// file's folder.
-				GetCallback().Invoke(chunk.GetValue() as BlockNode, childFile);
+				GetCallback().Invoke(chunk.GetRoot() as BlockNode, childFile);
 			}
 
 			ParseUiDeclarations(fileName, chunk, document);
@@ -129,10 +129,10 @@ class UiFileParser : ScriptHandlerBase
 				if (chunk == null)
 					continue;
 
-				var root = (intoChunk.GetValue() as BlockNode);
+				var root = (intoChunk.GetRoot() as BlockNode);
 				// The script's root-level declarations are merged into the file root before the
 				// chunk is reparented under it.
-				root.ConcatenateScript(chunk.GetValue());
+				root.ConcatenateScript(chunk.GetRoot());
 				chunk.AttachTo((IBlockOwner)intoChunk);
 
 				IXmlLineInfo start = element;

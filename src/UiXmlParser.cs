@@ -29,7 +29,7 @@ internal class UiXmlParser : ScriptHandlerBase
         if (textReader == null) return null;
 
         // The outer node collects declarations and parsed programs; the inner node, reached
-        // through GetValue, receives script from referenced files and inline code.
+        // through GetRoot, receives script from referenced files and inline code.
         BlockNode token = new BlockNode(new BlockNode());
         try
         {
@@ -49,7 +49,7 @@ internal class UiXmlParser : ScriptHandlerBase
                     var url = Path.Combine(xmlBasePath, filePath);
                     // The callback must already be set; each Script or Include file attribute is
                     // passed on, resolved against that directory.
-                    GetCallback()(token.GetValue() as BlockNode, url);
+                    GetCallback()(token.GetRoot() as BlockNode, url);
                 }
             }
             ConcatenateDeclaration(uri, token, xml);
@@ -110,7 +110,7 @@ internal class UiXmlParser : ScriptHandlerBase
                 // Code that fails to parse adds nothing; exceptions are swallowed so later blocks
                 // still load.
                 if (programBlock == null) continue;
-                (token.GetValue() as BlockNode).ConcatenateScript(programBlock.GetValue());
+                (token.GetRoot() as BlockNode).ConcatenateScript(programBlock.GetRoot());
                 programBlock.AttachTo(token);
                 var start = xmlNode as IXmlLineInfo;
                 // The span ends where the following node starts, or after the parent when this is

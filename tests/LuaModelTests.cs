@@ -140,7 +140,7 @@ local function g() return end
                 Assert.Equal(new[] { true, false }, tables.Select(t => t.Virtual));
                 Assert.Equal(4, tables[0].Location.StartLine());
                 Assert.All(tables, t => Assert.Equal(Path.Combine(folder.Path, "Form.xml"), t.SourceUri));
-                var root = (BlockNode)chunk.GetValue();
+                var root = (BlockNode)chunk.GetRoot();
                 Assert.Equal(new[] { "Helper", "loaded" }, root.Declarations.Select(d => d.Name));
                 Assert.Null(parser.LoadDocument("Missing.xml", folder.Files));
             }

@@ -37,7 +37,7 @@ public class StartTests
                 Assert.Equal(new[] { "Main" }, start.ParseFile("Main.lua", reporter).Declarations.Select(d => d.Name));
                 var form = start.ParseFile("Form.xml", reporter);
                 Assert.Equal(new[] { "F" }, form.Declarations.Select(d => d.Name));
-                Assert.Equal(new[] { "Main" }, ((BlockNode)form.GetValue()).Declarations.Select(d => d.Name));
+                Assert.Equal(new[] { "Main" }, ((BlockNode)form.GetRoot()).Declarations.Select(d => d.Name));
             }
             finally
             {

@@ -70,12 +70,12 @@ namespace FendeZo.Services
                 parser.SetCallback((block, uri) =>
                 {
                     var script = uri.EndsWithI(".lua") ? lua.LoadDocument(uri, files) : null;
-                    if (script != null) block.ConcatenateScript(script.GetValue());
+                    if (script != null) block.ConcatenateScript(script.GetRoot());
                 });
             }
             var result = parser.LoadDocument(file, files);
             if (result != null)
-                foreach (var error in ((BlockNode)result.GetValue()).Errors)
+                foreach (var error in ((BlockNode)result.GetRoot()).Errors)
                     reporter.WriteDiagnostic(error.GetMessage(), error.GetLine(), error.GetColumn(), error.GetLength(), error.IsWarning());
             return result;
         }

@@ -135,7 +135,7 @@ namespace Lua.LanguageService
         internal TypeAnnotation(SourceSpan span, string operatorText, SyntaxNode operand) : base(span)
         {
             this.operatorText = operatorText;
-            SetOperand(new Operand(operand) { Token = operand.Token });
+            SetOperand(new Operand(operand) { Owner = operand.Owner });
         }
 
         internal string GetOperator()
@@ -214,7 +214,7 @@ namespace Lua.LanguageService
     }
 
     /// <summary>
-    /// The statements of a nested block; its Token is that block.
+    /// The statements of a nested block; its Owner is that block.
     /// </summary>
     sealed class BodyNode : LuaNode
     {
@@ -223,7 +223,7 @@ namespace Lua.LanguageService
         internal BodyNode(SourceSpan span, SyntaxNode statements, BlockNode block) : base(span)
         {
             Statements = statements;
-            Token = block;
+            Owner = block;
             block.SetLocation(span);
         }
 

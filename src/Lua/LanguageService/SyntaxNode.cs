@@ -16,7 +16,7 @@ namespace Lua.LanguageService
         /// before testing containment.
         /// </summary>
         internal readonly SourceSpan Span;
-        internal IBlockOwner Token;
+        internal IBlockOwner Owner;
         internal SyntaxNode NextSibling;
         private SyntaxNode lastAppended;
 
@@ -24,9 +24,9 @@ namespace Lua.LanguageService
 
         #region Constructor
 
-        internal SyntaxNode(SourceSpan token)
+        internal SyntaxNode(SourceSpan span)
         {
-            Span = token;
+            Span = span;
         }
 
         internal SyntaxNode(SourceSpan start, SourceSpan end)
@@ -49,19 +49,19 @@ namespace Lua.LanguageService
         /// <summary>
         /// Returns the owning block of the node
         /// </summary>
-        internal virtual IBlockOwner GetToken()
+        internal virtual IBlockOwner GetOwner()
         {
-            return Token;
+            return Owner;
         }
 
         /// <summary>
         /// Returns the span of the owning block
         /// </summary>
-        internal virtual SourceSpan GetTokenSpan()
+        internal virtual SourceSpan GetOwnerSpan()
         {
-            // Goes through the virtual GetToken, so subclasses such as UnaryExpression that take
+            // Goes through the virtual GetOwner, so subclasses such as UnaryExpression that take
             // the owner from their operand are honoured here.
-            var parent = GetToken();
+            var parent = GetOwner();
             // No owning block means no block span; callers must handle null.
             if (parent == null)
                 return null;
@@ -104,18 +104,17 @@ namespace Lua.LanguageService
             // with overlapping spans an earlier child takes precedence.
             foreach (var node in GetChildren())
             {
-                var token = node.Span;
+                var span = node.Span;
                 // Recurses into the matching child, which may itself return null if its own span
                 // rejects the position; a null from that child is returned without trying later
                 // children or this node.
-                if (token != null && token.Contains(line, col) == true)
+                if (span != null && span.Contains(line, col) == true)
                     return node.FindNodeAt(line, col);
             }
 
             // Reached only when no child contains the position, so the result is the innermost
             // node containing it, or null when this node does not either.
-            var token2 = Span;
-            if (token2 != null && token2.Contains(line, col) == true)
+            if (Span != null && Span.Contains(line, col) == true)
                 return this;
 
             return null;
@@ -205,9 +204,9 @@ namespace Lua.LanguageService
         /// <summary>
         /// Initializes a new instance of the <see cref="UnaryExpression"/> class.
         /// </summary>
-        /// <param name="token">Initial token</param>
-        public UnaryExpression(SourceSpan token)
-            : base(token)
+        /// <param name="span">The node's span</param>
+        public UnaryExpression(SourceSpan span)
+            : base(span)
         {
         }
 
@@ -234,14 +233,14 @@ namespace Lua.LanguageService
         /// <summary>
         /// See base.
         /// </summary>
-        internal override IBlockOwner GetToken()
+        internal override IBlockOwner GetOwner()
         {
-            // The owning block comes from the operand, not from this node's own Token field, so a
+            // The owning block comes from the operand, not from this node's own Owner field, so a
             // unary expression without an operand has no owner.
             if (Operand == null)
                 return null;
 
-            return Operand.Token;
+            return Operand.Owner;
         }
 
         #endregion
@@ -288,9 +287,9 @@ namespace Lua.LanguageService
         /// <summary>
         /// Initializes a new instance of the <see cref="BinaryExpression"/> class.
         /// </summary>
-        /// <param name="token">Initial token</param>
-        public BinaryExpression(SourceSpan token)
-            : base (token)
+        /// <param name="span">The node's span</param>
+        public BinaryExpression(SourceSpan span)
+            : base (span)
         {
         }
 
