@@ -39,21 +39,21 @@ namespace FendeZo.Services
 
 		private void LoadTitle()
 		{
-			Guid _package = new Guid("{7e361fa5-5f74-4e66-aa8c-6de4f29de022}");
+			Guid package = new Guid("{7e361fa5-5f74-4e66-aa8c-6de4f29de022}");
 			IServiceProvider serviceProvider = this.GetServiceProvider();
 			if (((serviceProvider == null) ? null : (serviceProvider.GetService(typeof(IVsShell)) as IVsShell)) == null)
 			{
 				return;
 			}
-			IVsResourceManager _svsResourceManager = serviceProvider.GetService(typeof(SVsResourceManager)) as IVsResourceManager;
-			IntPtr _hIcon;
+			IVsResourceManager manager = serviceProvider.GetService(typeof(SVsResourceManager)) as IVsResourceManager;
+			IntPtr hIcon;
 			Image image = null;
-			if (TryLoadResourceIcon(_svsResourceManager, _package, "#1200", 32, out _hIcon))
+			if (TryLoadResourceIcon(manager, package, "#1200", 32, out hIcon))
 			{
-				image = ConvertIconToImage(_hIcon);
+				image = ConvertIconToImage(hIcon);
 				// The caller owns the icon handle, and Icon.FromHandle does not take ownership, so
 				// the handle is destroyed here once it has been copied.
-				DestroyIcon(_hIcon);
+				DestroyIcon(hIcon);
 			}
 			titleLabel.Image = image;
 			this.titleTextLabel.Text = "FendeZo 2015 for WildStar";
@@ -472,14 +472,14 @@ namespace FendeZo.Services
 			this.productList.SelectedIndexChanged += new EventHandler(this.ProductList_SelectedIndexChanged);
 			this.installedProductsLabel.BackColor = Color.Transparent;
 			this.installedProductsLabel.Location = new Point(9, 153);
-			this.installedProductsLabel.Name = "label2";
+			this.installedProductsLabel.Name = "installedProductsLabel";
 			this.installedProductsLabel.Size = new Size(285, 16);
 			this.installedProductsLabel.TabIndex = 12;
 			this.installedProductsLabel.Text = "Installed products:";
 			this.installedProductsLabel.UseCompatibleTextRendering = true;
 			this.productDetailsLabel.BackColor = Color.Transparent;
 			this.productDetailsLabel.Location = new Point(9, 308);
-			this.productDetailsLabel.Name = "label3";
+			this.productDetailsLabel.Name = "productDetailsLabel";
 			this.productDetailsLabel.Size = new Size(285, 16);
 			this.productDetailsLabel.TabIndex = 13;
 			this.productDetailsLabel.Text = "Product details:";

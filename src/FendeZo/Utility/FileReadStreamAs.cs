@@ -18,10 +18,9 @@ namespace FendeZo.Utility
         private long m_Len;
         private long m_bufferPosition;
         /// <summary>
-        /// Despite the name, this is the index of the next unread byte in m_buffer. Zero means no
-        /// buffered bytes are pending.
+        /// The index of the next unread byte in m_buffer. Zero means no buffered bytes are pending.
         /// </summary>
-        private long m_bufferLength;
+        private long m_bufferIndex;
         private long m_bufferLimit;
         private byte[] m_buffer;
 
@@ -86,8 +85,8 @@ namespace FendeZo.Utility
             {
                 // While bytes are pending, m_Pos is already past the whole buffer, so the logical
                 // position is the buffer start plus the bytes consumed.
-                if (m_bufferLength != 0L)
-                    return m_bufferPosition + m_bufferLength;
+                if (m_bufferIndex != 0L)
+                    return m_bufferPosition + m_bufferIndex;
 
                 return m_Pos;
             }
@@ -99,7 +98,7 @@ namespace FendeZo.Utility
                 {
                     m_Pos = FileAs.SeekFile(this.m_FileHandle, value, SeekOrigin.Begin);
                     // Dropping the buffer makes the next ReadByte refill from the new position.
-                    m_bufferLength = 0L;
+                    m_bufferIndex = 0L;
                 }
             }
         }
@@ -110,14 +109,14 @@ namespace FendeZo.Utility
             {
                 // The handle is past the whole buffer, so a relative offset is taken back by the
                 // bytes still pending to count from the logical position.
-                if (origin == SeekOrigin.Current && m_bufferLength != 0L)
-                    offset -= m_bufferLimit - m_bufferLength;
+                if (origin == SeekOrigin.Current && m_bufferIndex != 0L)
+                    offset -= m_bufferLimit - m_bufferIndex;
                 m_Pos = FileAs.SeekFile(this.m_FileHandle, offset, origin);
-                m_bufferLength = 0L;
+                m_bufferIndex = 0L;
                 return m_Pos;
             }
-            if (m_bufferLength != 0L)
-                return m_bufferPosition + m_bufferLength;
+            if (m_bufferIndex != 0L)
+                return m_bufferPosition + m_bufferIndex;
 
             return m_Pos;
         }
@@ -142,28 +141,28 @@ namespace FendeZo.Utility
             // The handle is moved back to the logical position so a bulk read resumes right after
             // the last byte taken by ReadByte. Without this, the rest of the buffer would be
             // skipped.
-            if (m_bufferLength != 0L)
-                Seek(m_bufferPosition + m_bufferLength, SeekOrigin.Begin);
+            if (m_bufferIndex != 0L)
+                Seek(m_bufferPosition + m_bufferIndex, SeekOrigin.Begin);
 
             return ReadNative(buffer, offset, count);
         }
 
         public override int ReadByte()
         {
-            if (m_bufferLength == 0L)
+            if (m_bufferIndex == 0L)
             {
                 if (!ReadBuffer())
                     return -1;
             }
 
             var buffer = m_buffer;
-            var index = m_bufferLength++;
+            var index = m_bufferIndex++;
             var value = buffer[index];
 
             // Zero marks a used-up buffer as empty. Example: after 1024 bytes are buffered, the
             // 1024th call resets it and the 1025th reads the file again.
-            if (m_bufferLength == m_bufferLimit)
-                m_bufferLength = 0L;
+            if (m_bufferIndex == m_bufferLimit)
+                m_bufferIndex = 0L;
 
             return value;
         }
@@ -181,33 +180,33 @@ namespace FendeZo.Utility
 
             // The buffer start is recorded before ReadNative advances m_Pos.
             m_bufferPosition = m_Pos;
-            m_bufferLength = 0L;
+            m_bufferIndex = 0L;
             m_bufferLimit = ReadNative(this.m_buffer, 0, m_bufferSize);
             return true;
         }
 
         internal int ReadNative(byte[] bytes, int offset, int count)
         {
-            int Error = 0;
+            int error = 0;
 
-            int Count = FileAs.ReadFile(this.m_FileHandle, bytes, offset, count, out Error);
+            int read = FileAs.ReadFile(this.m_FileHandle, bytes, offset, count, out error);
 
             // A result of -1 signals failure. Codes not handled here raise IOException with the
             // native code as its HResult.
-            if (Count == -1)
+            if (read == -1)
             {
                 // ignoring the error value in case of ERROR_HANDLE_EOF 109(0x6d)
-                if (Error == 109)
-                { Count = 0; }
-                else if (Error == 87)
+                if (error == 109)
+                { read = 0; }
+                else if (error == 87)
                 { throw new ArgumentException("handle"); }
                 else
-                { throw new IOException(null, Error); }
+                { throw new IOException(null, error); }
             }
 
             // Keeps m_Pos in step with the handle's file pointer.
-            this.m_Pos += Count;
-            return Count;
+            this.m_Pos += read;
+            return read;
         }
 
         public override void Flush()

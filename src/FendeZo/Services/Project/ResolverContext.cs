@@ -10,7 +10,7 @@ namespace FendeZo.Services.Project
     // helper for access to services based on the calling view (file/folder/project).
     public class ResolverContext
     {
-        private readonly IServiceProvider modeller;
+        private readonly IServiceProvider serviceProvider;
         
         private DTE2 dte;
         private Solution solution;
@@ -21,25 +21,25 @@ namespace FendeZo.Services.Project
         private uint selectionItemid;
         private Guid selectionGuidType;
         private string selectionName;
-        private ILibraryManager liborian;
+        private ILibraryManager libraryManager;
         private IHierarchyManager manager;
 
         // select services
         public ResolverContext(IServiceProvider callerRelativeProvider)
         {
-            this.modeller = callerRelativeProvider;
+            this.serviceProvider = callerRelativeProvider;
         }
         
         public IServiceProvider Provider
         {
-            get { return this.modeller; }
+            get { return this.serviceProvider; }
         }
         
         public DTE2 Dte
         {
             // Resolved once on first use and cached; a null provider or a DTE that is not a DTE2
             // yields null and is retried on the next access.
-            get { return this.dte ?? (this.modeller == null ? null : (this.dte = this.modeller.GetService(typeof(DTE)) as DTE2)); }
+            get { return this.dte ?? (this.serviceProvider == null ? null : (this.dte = this.serviceProvider.GetService(typeof(DTE)) as DTE2)); }
         }
 
         public Solution Solution { 
@@ -80,7 +80,7 @@ namespace FendeZo.Services.Project
 		}
 
         public ILibraryManager LibraryManager {
-        	get { return this.liborian ?? (this.modeller == null ? null : (this.liborian = this.modeller.GetService(typeof(ILibraryManager)) as ILibraryManager)); }
+        	get { return this.libraryManager ?? (this.serviceProvider == null ? null : (this.libraryManager = this.serviceProvider.GetService(typeof(ILibraryManager)) as ILibraryManager)); }
         }
 
         public IHierarchyManager HierarcyManager {
@@ -102,9 +102,9 @@ namespace FendeZo.Services.Project
             {
             	svc = manager.GetService(typeof(T));
             }
-            if (svc == null && this.modeller != null)
+            if (svc == null && this.serviceProvider != null)
             {
-            	svc = this.modeller.GetService(typeof(T));
+            	svc = this.serviceProvider.GetService(typeof(T));
             }
             return svc as T;
         }
@@ -113,12 +113,12 @@ namespace FendeZo.Services.Project
 	    {
 			// Only the first of several selected projects is used; an empty or non-array result
 			// gives null.
-			object[] objArra = this.Dte.ActiveSolutionProjects as object[];
-			if (objArra == null || objArra.Length == 0)
+			object[] projects = this.Dte.ActiveSolutionProjects as object[];
+			if (projects == null || projects.Length == 0)
 			{
 				return null;
 			}
-			return objArra[0] as Project;
+			return projects[0] as Project;
 	    }
 
 		private string GetFolderName()
@@ -128,12 +128,12 @@ namespace FendeZo.Services.Project
 			{
 				return null;
 			}
-			string str = null;
+			string name = null;
 			// The canonical name is asked for with the cached item id, which Selection has just
 			// set.
-			if (VSConstants.S_OK == hierarchy.GetCanonicalName(this.selectionItemid, out str))
+			if (VSConstants.S_OK == hierarchy.GetCanonicalName(this.selectionItemid, out name))
 			{
-				return str;
+				return name;
 			}
 			return null;
 		}
@@ -141,33 +141,33 @@ namespace FendeZo.Services.Project
 		private IVsHierarchy GetSolutionSelection(out uint itemId, out Guid objectType)
 		{
 			IntPtr pUnkHierarchy = IntPtr.Zero;
-			IntPtr zero = IntPtr.Zero;
-			IVsHierarchy objectForIUnknown = null;
+			IntPtr pSelectionContainer = IntPtr.Zero;
+			IVsHierarchy hierarchy = null;
 			IVsMultiItemSelect vsMultiItemSelect = null;
 			itemId = 0;
 			objectType = Guid.Empty;
-			if (this.modeller == null)
+			if (this.serviceProvider == null)
 			{
 				return null;
 			}
 			try
 			{
-				IVsMonitorSelection monitorSelection = this.modeller.GetService(typeof(IVsMonitorSelection)) as IVsMonitorSelection;
+				IVsMonitorSelection monitorSelection = this.serviceProvider.GetService(typeof(IVsMonitorSelection)) as IVsMonitorSelection;
 				// Accepts only a single selected item: multi-selection, a nil item id or the
 				// selection pseudo-id all leave the hierarchy null.
-				if ((monitorSelection == null ? false : VSConstants.S_OK == monitorSelection.GetCurrentSelection(out pUnkHierarchy, out itemId, out vsMultiItemSelect, out zero)) && pUnkHierarchy != IntPtr.Zero && vsMultiItemSelect == null && itemId != VSConstants.VSITEMID_NIL && itemId != VSConstants.VSITEMID_SELECTION)
+				if ((monitorSelection == null ? false : VSConstants.S_OK == monitorSelection.GetCurrentSelection(out pUnkHierarchy, out itemId, out vsMultiItemSelect, out pSelectionContainer)) && pUnkHierarchy != IntPtr.Zero && vsMultiItemSelect == null && itemId != VSConstants.VSITEMID_NIL && itemId != VSConstants.VSITEMID_SELECTION)
 				{
-					objectForIUnknown = Marshal.GetObjectForIUnknown(pUnkHierarchy) as IVsHierarchy;
+					hierarchy = Marshal.GetObjectForIUnknown(pUnkHierarchy) as IVsHierarchy;
 				}
 
 				// The class id is filled only when the hierarchy also implements
 				// IPersistFileFormat; otherwise objectType stays Guid.Empty.
-				IPersistFileFormat persistFileFormat = objectForIUnknown as IPersistFileFormat;
+				IPersistFileFormat persistFileFormat = hierarchy as IPersistFileFormat;
 				if (persistFileFormat != null)
 				{
 					persistFileFormat.GetClassID(out objectType);
 				}
-				return objectForIUnknown;
+				return hierarchy;
 			}
 			catch
 			{
@@ -179,9 +179,9 @@ namespace FendeZo.Services.Project
 				{
 					Marshal.Release(pUnkHierarchy);
 				}
-				if (zero != IntPtr.Zero)
+				if (pSelectionContainer != IntPtr.Zero)
 				{
-					Marshal.Release(zero);
+					Marshal.Release(pSelectionContainer);
 				}
 			}
 			// Any exception from the selection or COM calls is swallowed and reported as no
