@@ -12,10 +12,10 @@ internal sealed class ConsoleTextBox : RichTextBox
 
     protected override void WndProc(ref Message m)
     {
-        if (m.Msg == 522) // Mouse Wheel
+        if (m.Msg == FendeZo.Utility._NativeAs.WM_MOUSEWHEEL)
         {
-            int num = (short)(m.WParam.ToInt64() >> 16) / 40 * -1;
-            FendeZo.Utility._NativeAs.SendMessage(base.Handle, 182, new IntPtr(0), (IntPtr)num);
+            int lines = (short)(m.WParam.ToInt64() >> 16) / 40 * -1;
+            FendeZo.Utility._NativeAs.SendMessage(base.Handle, EM_LINESCROLL, new IntPtr(0), (IntPtr)lines);
         }
         else
         {
@@ -25,15 +25,14 @@ internal sealed class ConsoleTextBox : RichTextBox
 
     private void SetSelectionStyle(uint mask, uint effects)
     {
-        ParagraphFormat structure = default(ParagraphFormat);
-        structure.Size = (uint)Marshal.SizeOf(structure);
-        structure.Mask = mask;
-        structure.Effects = effects;
-        IntPtr intPtr = new IntPtr(1);
-        IntPtr intPtr2 = Marshal.AllocCoTaskMem(Marshal.SizeOf(structure));
-        Marshal.StructureToPtr(structure, intPtr2, false);
-        ConsoleTextBox.SendMessage(base.Handle, 1092, intPtr, intPtr2);
-        Marshal.FreeCoTaskMem(intPtr2);
+        CharFormat2 format = default(CharFormat2);
+        format.Size = (uint)Marshal.SizeOf(format);
+        format.Mask = mask;
+        format.Effects = effects;
+        IntPtr lParam = Marshal.AllocCoTaskMem(Marshal.SizeOf(format));
+        Marshal.StructureToPtr(format, lParam, false);
+        ConsoleTextBox.SendMessage(base.Handle, EM_SETCHARFORMAT, new IntPtr(SCF_SELECTION), lParam);
+        Marshal.FreeCoTaskMem(lParam);
     }
 
     internal bool UrlDetection
@@ -112,7 +111,7 @@ internal sealed class ConsoleTextBox : RichTextBox
                 this.SelectedRtf = "{\\rtf1\\ansi " + rtf(label) + "\\v #" + rtf(target) + "\\v0}";
                 int length = label.Length + target.Length + 1;
                 this.Select(selectionStart, length);
-                this.SetSelectionStyle(32u, 32u);
+                this.SetSelectionStyle(CFM_LINK, CFE_LINK);
                 this.Select(selectionStart + length, 0);
                 this.AppendText(text.Substring(end + 1));
             }
@@ -269,46 +268,49 @@ internal sealed class ConsoleTextBox : RichTextBox
 
     private bool urlDetection;
 
-    private struct ParagraphFormat
+    /// <summary>
+    /// The rich edit control's CHARFORMAT2, which EM_SETCHARFORMAT takes.
+    /// </summary>
+    private struct CharFormat2
     {
         internal uint Size;
         internal uint Mask;
         internal uint Effects;
 
-        internal int StartIndent;
-
-        internal int RightIndent;
+        internal int Height;
 
         internal int Offset;
 
-        internal byte Numbering;
+        internal int TextColor;
 
-        internal byte Alignment;
+        internal byte CharSet;
+
+        internal byte PitchAndFamily;
 
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
-        internal char[] Buffer;
+        internal char[] FaceName;
 
-        internal ushort SpaceBefore;
+        internal ushort Weight;
 
-        internal ushort SpaceAfter;
+        internal ushort Spacing;
 
-        internal int LineSpacing;
+        internal int BackColor;
 
-        internal int LineSpacingRule;
+        internal int Lcid;
 
-        internal int TabCount;
+        internal int Reserved;
 
-        internal short ExtraFlags;
+        internal short Style;
 
-        internal short Reserved1;
+        internal short Kerning;
 
-        internal byte ByteFlagA;
+        internal byte UnderlineType;
 
-        internal byte ByteFlagB;
+        internal byte Animation;
 
-        internal byte ByteFlagC;
+        internal byte RevAuthor;
 
-        internal byte ByteFlagD;
+        internal byte UnderlineColor;
     }
 }
 
