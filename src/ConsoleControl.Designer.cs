@@ -29,7 +29,7 @@ partial class ConsoleControl
         this.components = new System.ComponentModel.Container();
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConsoleControl));
         this.mainToolStrip = new System.Windows.Forms.ToolStrip();
-        this.OutBoxContextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
+        this.shellContextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
         this.StartLuaMenuItem = new System.Windows.Forms.ToolStripMenuItem();
         this.StartBenchMenuItem = new System.Windows.Forms.ToolStripMenuItem();
         this.StartCmdPromptMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -52,14 +52,14 @@ partial class ConsoleControl
         this.clearAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
         this.consoleTextBox = new ConsoleTextBox();
         this.mainToolStrip.SuspendLayout();
-        this.OutBoxContextMenuStrip.SuspendLayout();
+        this.shellContextMenuStrip.SuspendLayout();
         this.outBoxContextMenuStrip.SuspendLayout();
         this.SuspendLayout();
         // 
         // mainToolStrip
         // 
         this.mainToolStrip.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(188)))), ((int)(((byte)(199)))), ((int)(((byte)(216)))));
-        this.mainToolStrip.ContextMenuStrip = this.OutBoxContextMenuStrip;
+        this.mainToolStrip.ContextMenuStrip = this.shellContextMenuStrip;
         this.mainToolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
         this.mainToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
         this.btnCurrentToolStripItem,
@@ -71,16 +71,16 @@ partial class ConsoleControl
         this.mainToolStrip.Size = new System.Drawing.Size(618, 25);
         this.mainToolStrip.TabIndex = 1;
         // 
-        // OutBoxContextMenuStrip
+        // shellContextMenuStrip
         // 
-        this.OutBoxContextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+        this.shellContextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
         this.StartLuaMenuItem,
         this.StartBenchMenuItem,
         this.StartCmdPromptMenuItem,
         this.toolStripSeparator1,
         this.StartAddOnMenuItem});
-        this.OutBoxContextMenuStrip.Name = "OutBoxContextMenuStrip";
-        this.OutBoxContextMenuStrip.Size = new System.Drawing.Size(202, 120);
+        this.shellContextMenuStrip.Name = "shellContextMenuStrip";
+        this.shellContextMenuStrip.Size = new System.Drawing.Size(202, 120);
         // 
         // StartLuaMenuItem
         // 
@@ -213,7 +213,7 @@ partial class ConsoleControl
         this.pasteToolStripMenuItem,
         this.toolStripMenuItem1,
         this.clearAllToolStripMenuItem});
-        this.outBoxContextMenuStrip.Name = "OutBoxContextMenuStrip";
+        this.outBoxContextMenuStrip.Name = "outBoxContextMenuStrip";
         this.outBoxContextMenuStrip.Size = new System.Drawing.Size(119, 98);
         // 
         // cutToolStripMenuItem
@@ -283,7 +283,7 @@ partial class ConsoleControl
         this.Size = new System.Drawing.Size(618, 272);
         this.mainToolStrip.ResumeLayout(false);
         this.mainToolStrip.PerformLayout();
-        this.OutBoxContextMenuStrip.ResumeLayout(false);
+        this.shellContextMenuStrip.ResumeLayout(false);
         this.outBoxContextMenuStrip.ResumeLayout(false);
         this.ResumeLayout(false);
         this.PerformLayout();
@@ -294,7 +294,7 @@ partial class ConsoleControl
     private System.Windows.Forms.ToolStripMenuItem btnLuaToolStripItem;
     private System.Windows.Forms.ToolStripMenuItem btnCmdToolStripItem;
     private System.Windows.Forms.ToolStripMenuItem btnBenchToolStripItem;
-    private System.Windows.Forms.ContextMenuStrip OutBoxContextMenuStrip;
+    private System.Windows.Forms.ContextMenuStrip shellContextMenuStrip;
     private System.Windows.Forms.ToolStripMenuItem StartLuaMenuItem;
     private System.Windows.Forms.ToolStripMenuItem StartBenchMenuItem;
     private System.Windows.Forms.ToolStripMenuItem StartCmdPromptMenuItem;

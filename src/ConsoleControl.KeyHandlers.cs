@@ -34,7 +34,7 @@ partial class ConsoleControl
         // Enter executes the command in the input area.
         if (e.KeyCode == Keys.Return)
         {
-            this.WriteModeMessage();
+            this.SendCommandLine();
             e.SuppressKeyPress = true;
             e.Handled = true;
         }
@@ -57,7 +57,7 @@ partial class ConsoleControl
         }
         else
         {
-            bool b = false;
+            bool passThrough = false;
             // Before the input area only navigation and Ctrl+C get through, so output text cannot
             // be edited.
             if (inInput)
@@ -74,23 +74,23 @@ partial class ConsoleControl
                     case Keys.Up:
                     case Keys.Right:
                     case Keys.Down:
-                        b = true;
+                        passThrough = true;
                         break;
                 }
                 // CTRL + C pass thru copy command
-                if (!b && e.Control)
+                if (!passThrough && e.Control)
                 {
                     switch (e.KeyCode)
                     {
                         case Keys.C:
                             {
-                                b = true;
+                                passThrough = true;
                                 break;
                             }
                     }
                 }
                 // anything else before the input area is ignored
-                if (!b)
+                if (!passThrough)
                 {
                     e.SuppressKeyPress = true;
                     return;
@@ -201,7 +201,7 @@ partial class ConsoleControl
             int start = session.InputStart;
             HistoryEntry activeCmd = session.Input;
 
-            string inpuText = this.consoleTextBox.Text.Substring(start);
+            string inputText = this.consoleTextBox.Text.Substring(start);
             int selLen = this.consoleTextBox.SelectionLength;
             // Made relative to the input start. For example, with input starting at 10, caret at
             // 13 and 2 characters selected, the character replaces input positions 3 to 4.
@@ -210,9 +210,9 @@ partial class ConsoleControl
             // Any exception, such as a selection that begins before the input, is swallowed and
             // leaves the command as it was.
             activeCmd.RequestedCommand =
-                inpuText.Substring(0, selStart) +
+                inputText.Substring(0, selStart) +
                 c.ToString() +
-                inpuText.Substring(selStart + selLen);
+                inputText.Substring(selStart + selLen);
         }
         catch
         {

@@ -59,7 +59,7 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
         // drop-down, not the stored entries.
         this.cmdHistoryDropDownToolStrip.AttachHistory(session.History);
         this.cmdHistoryDropDownToolStrip.AddItemSelected(
-            new EventHandler<HistorySelectedEventArgs>(MenuItemCreated));
+            new EventHandler<HistorySelectedEventArgs>(HistoryItemSelected));
 
         // Shows the shell chooser until a shell is started
         SwitchCommandShell("Launch");
@@ -76,7 +76,7 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     /// Colours the typed line, moves output to a new line, then sends the command; the colouring
     /// must run before the newline is appended, because it measures back from the end of the text.
     /// </summary>
-    private string WriteModeMessage()
+    private string SendCommandLine()
     {
         // The line as it shows, so a correction with Backspace or Delete is sent as made.
         session.Input.RequestedCommand = consoleTextBox.Text.Substring(Math.Min(session.InputStart, consoleTextBox.TextLength));
@@ -207,24 +207,24 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     /// </summary>
     private void btnCurrentToolStripItem_DropDownOpening(object sender, EventArgs e)
     {
-        SettingsStore vsConfig = this.session.Host.Settings;
+        SettingsStore settings = this.session.Host.Settings;
 
-        this.btnLuaToolStripItem.Enabled = vsConfig.GetValue<bool>("HasBenchType", "LuaConsole");
-        this.btnCmdToolStripItem.Enabled = vsConfig.GetValue<bool>("HasBenchType", "CmdConsole");
-        this.btnBenchToolStripItem.Enabled = vsConfig.GetValue<bool>("HasBenchType", "Bench");
-        this.btnBenchAddonToolStripItem.Enabled = vsConfig.GetValue<bool>("HasBenchType", "BenchAddon");
+        this.btnLuaToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "LuaConsole");
+        this.btnCmdToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "CmdConsole");
+        this.btnBenchToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "Bench");
+        this.btnBenchAddonToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "BenchAddon");
     }
 
     /// <summary>
     /// Choosing a history entry pastes it into the input area and runs it at once, just as Enter
     /// would.
     /// </summary>
-    private void MenuItemCreated(object sender, HistorySelectedEventArgs args)
+    private void HistoryItemSelected(object sender, HistorySelectedEventArgs args)
     {
         this.PasteText(args.Target.CommandText);
 
         // executes command
-        this.WriteModeMessage();
+        this.SendCommandLine();
     }
 
     void cutToolStripMenuItem_Click(object sender, EventArgs e)

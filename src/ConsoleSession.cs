@@ -8,12 +8,12 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
     private ProcessHost host;
     private ConsoleOutput output;
     private readonly CommandHistory history = new CommandHistory();
-    private readonly HistoryEntry command;
+    private readonly HistoryEntry input;
     private int consoleInputStartIndex;
-    private string consoleInputName;
-    private string consoleAccUrl;
+    private string benchName;
+    private string benchLink;
     private string prevStartToolName;
-    private ShellProfile toolConfig;
+    private ShellProfile profile;
 
     #region Properties
 
@@ -32,7 +32,7 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
     }
     internal HistoryEntry Input
     {
-        get { return this.command; }
+        get { return this.input; }
     }
 
     internal int InputStart
@@ -49,7 +49,7 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
     {
         this.host = host;
         // One input entry is kept for the whole session and only reset, never replaced.
-        this.command = HistoryEntry.Create(string.Empty, this);
+        this.input = HistoryEntry.Create(string.Empty, this);
         // The process's output reaches the session's output as it comes, the input starting after
         // it (set on the box's thread in the step that appends it), and the process's end ends the
         // session. The output is taken before the host is asked whether the process still runs, and
@@ -69,7 +69,7 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
     {
         this.history.CommandReset();
         // Clears the input entry's range so it binds again to the new input area.
-        this.command.SelectionReset();  // binding to command range
+        this.input.SelectionReset();  // binding to command range
     }
 
     internal void AttachTextBox(ConsoleTextBox textBox)
@@ -110,25 +110,25 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
 
     internal bool StartSession(ConsoleTextBox textBox, string toolName)
     {
-        SettingsStore vsConfig = this.host.Settings;
+        SettingsStore settings = this.host.Settings;
 
-        consoleInputName = vsConfig.GetValue<string>("name", null) ?? "Unknown";
+        benchName = settings.GetValue<string>("name", null) ?? "Unknown";
         // Both values fill the placeholders of the profile's start and end messages.
-        consoleAccUrl = vsConfig.GetValue<string>("nameLink", null) ?? "http://google.com/search?q=Lua";
+        benchLink = settings.GetValue<string>("nameLink", null) ?? "http://google.com/search?q=Lua";
         prevStartToolName = toolName;
 
         // An unknown tool name gives null, and the GetStartMessage call below then throws.
-        toolConfig = ShellProfile.FindProfile(toolName);
+        profile = ShellProfile.FindProfile(toolName);
 
         this.host.Stop();
         this.AttachTextBox(textBox);
         this.ResetSession();
 
-        string modeMsg = string.Format(this.toolConfig.GetStartMessage(), consoleInputName, consoleAccUrl);
-        this.WriteOutput(modeMsg, false);
+        string startMessage = string.Format(this.profile.GetStartMessage(), benchName, benchLink);
+        this.WriteOutput(startMessage, false);
 
         // Returns whether the process started; the control uses this to enable or disable itself.
-        return this.host.StartProcess(vsConfig, toolName);
+        return this.host.StartProcess(settings, toolName);
     }
 
     internal void EndSession(string message)
@@ -137,13 +137,13 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
 
         // Uses the profile stored at start, so it must run before the fields below are set to
         // null.
-        string modeMsg = string.Format(this.toolConfig.GetEndMessage(), consoleInputName, consoleAccUrl);
-        this.WriteOutput(modeMsg, true);
+        string endMessage = string.Format(this.profile.GetEndMessage(), benchName, benchLink);
+        this.WriteOutput(endMessage, true);
 
         // clear vars
-        consoleInputName = null;
-        consoleAccUrl = null;
-        toolConfig = null;
+        benchName = null;
+        benchLink = null;
+        profile = null;
     }
 
     private void OnOutputReceived(object sender, OutputReceivedEventArgs args)
@@ -168,7 +168,7 @@ internal sealed class ConsoleSession : ConsoleContext, IDisposable
         if (this.host.WriteInput(text))
         {
             this.history.Add(text);
-            this.command.SelectionReset();
+            this.input.SelectionReset();
         }
         return text;
     }

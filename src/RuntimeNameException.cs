@@ -8,7 +8,6 @@ using System.Security.Permissions;
 /// </summary>
 internal class RuntimeNameException : Exception
 {
-    // 字段: runtimeName
     private string runtimeName;
 
     public string GetRuntimeName()
@@ -21,7 +20,6 @@ internal class RuntimeNameException : Exception
         runtimeName = name;
     }
 
-    // 构造函数
     public RuntimeNameException(ProcessHost host) : this(host, null, null)
     {
     }
@@ -58,18 +56,17 @@ internal class RuntimeNameException : Exception
         info.AddValue("RuntimeName", GetRuntimeName());
     }
 
-    // 属性: Message
     public override string Message
     {
         get
         {
-            string b = base.Message;
+            string message = base.Message;
             // Appends the inner cause's text on a new line, e.g. "start failed\nfile not found".
             if (InnerException != null)
             {
-                b = b + "\n" + InnerException.Message;
+                message = message + "\n" + InnerException.Message;
             }
-            return b;
+            return message;
         }
     }
 }
