@@ -95,22 +95,21 @@ static class DeclarationFactory
 		List<Declaration> pars = new List<Declaration>();
 		value.GetDeclarations(pars, false);
 
-		Function parameters = new Function()
+		Function function = new Function()
 		{
 			Location = value.GetSpan(),
 			Parameters = ToParameters(pars),
 		};
 
-		return parameters;
+		return function;
 	}
 
 	private static Variable CreateVariable(TypeAnnotation value)
 	{
 		Variable variable = new Variable() { Location = value.GetSpan() };
 
-		string operator1 = value.GetOperator();
 		// A length operator result is always a number, so such annotations are typed Number.
-		if (operator1 == "#")
+		if (value.GetOperator() == "#")
 			variable.Type = LuaType.Number;
 
 		return variable;

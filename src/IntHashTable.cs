@@ -28,10 +28,10 @@ internal sealed class IntHashTable
   {
     // Slots below maximum_size are hash buckets and slots from maximum_size up are overflow cells,
     // so doubling the size leaves one cell per possible element.
-    int num = this.maximum_size + this.maximum_size;
-    this.keys = new int[num];
-    this.values = new int[num];
-    this.links = new int[num];
+    int size = this.maximum_size + this.maximum_size;
+    this.keys = new int[size];
+    this.values = new int[size];
+    this.links = new int[size];
     this.element_count = 0;
     // Next unused overflow slot. It starts at maximum_size, so a link of 0 can mean "end of
     // chain", since no overflow slot is ever index 0.
@@ -48,20 +48,20 @@ internal sealed class IntHashTable
     ++this.element_count;
     // The key is cast to uint first so negative keys still give a bucket in range. For example,
     // with size 6 the key -1 becomes 4294967295, which gives bucket 3.
-    int index = (int) ((long) (uint) key % (long) this.maximum_size);
+    int index = (int) ((uint) key % this.maximum_size);
     // A zero key marks an empty slot, so a key of 0 is stored but looks like an empty bucket to
     // later inserts and to ActiveKeys.
     if (this.keys[index] != 0)
     {
-      int num;
+      int next;
       // Walk to the last cell of the chain. Duplicate keys are not checked, so each one takes a
       // new cell.
-      for (num = this.links[index]; num != 0; num = this.links[index = num])
+      for (next = this.links[index]; next != 0; next = this.links[index = next])
       {
       }
-      num = this.free_count++;
-      this.links[index] = num;
-      index = num;
+      next = this.free_count++;
+      this.links[index] = next;
+      index = next;
     }
     this.values[index] = value;
     this.keys[index] = key;
@@ -71,7 +71,7 @@ internal sealed class IntHashTable
   public bool ContainsKey(int key)
   {
     // A lookup follows the chain from the bucket until the key matches or the link is 0.
-    int index = (int) ((long) (uint) key % (long) this.maximum_size);
+    int index = (int) ((uint) key % this.maximum_size);
     while (this.keys[index] != key)
     {
       if ((index = this.links[index]) == 0)
@@ -83,7 +83,7 @@ internal sealed class IntHashTable
   /// <summary>Return a value associated with a particular key.</summary>
   public int Get(int key)
   {
-    int index = (int) ((long) (uint) key % (long) this.maximum_size);
+    int index = (int) ((uint) key % this.maximum_size);
     while (this.keys[index] != key)
     {
       if ((index = this.links[index]) == 0)
@@ -98,7 +98,7 @@ internal sealed class IntHashTable
   public bool TryGetValue(int key, out int value)
   {
     value = 0;
-    int index = (int) ((long) (uint) key % (long) this.maximum_size);
+    int index = (int) ((uint) key % this.maximum_size);
     while (this.keys[index] != key)
     {
       if ((index = this.links[index]) == 0)
@@ -123,15 +123,15 @@ internal sealed class IntHashTable
     [TargetedPatchingOptOut("Performance critical to inline across NGen image boundaries")]
     get
     {
-      int[] numArray = new int[this.element_count];
-      int index1 = 0;
+      int[] active = new int[this.element_count];
+      int count = 0;
       // The bucket slots and the overflow cells in use, up to free_count, are scanned.
-      for (int index2 = 0; index2 < this.free_count; ++index2)
+      for (int index = 0; index < this.free_count; ++index)
       {
-        if (this.keys[index2] != 0)
-          numArray[index1++] = this.keys[index2];
+        if (this.keys[index] != 0)
+          active[count++] = this.keys[index];
       }
-      return numArray;
+      return active;
     }
   }
 }

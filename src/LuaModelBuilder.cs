@@ -36,12 +36,12 @@ internal sealed class DiagnosticReporter : ReporterBase
     {
       // The format is line:column-line:endColumn, where endColumn is column plus span. Information
       // goes to standard output and errors go to standard error.
-      Console.WriteLine("{0}:{1}-{0}:{2}: {3}", (object) line, (object) column, (object) (column + span), (object) message);
+      Console.WriteLine("{0}:{1}-{0}:{2}: {3}", line, column, column + span, message);
       this.info_count++;
     }
     else
     {
-      Console.Error.WriteLine("{0}:{1}-{0}:{2}: {3}", (object) line, (object) column, (object) (column + span), (object) message);
+      Console.Error.WriteLine("{0}:{1}-{0}:{2}: {3}", line, column, column + span, message);
       this.error_count++;
     }
   }
@@ -89,7 +89,7 @@ internal sealed class LuaModelBuilder : ModelBuilderBase
     parser.CollectDeclarations();
     // The return value of CollectDeclarations is ignored, so a failed parse still returns the root
     // node.
-    return (object) parser.GetRootNode() as BlockNode;
+    return parser.GetRootNode();
   }
 
   internal static void Prepare(ref LuaModelBuilder parser, char[] chars, int index, int size)

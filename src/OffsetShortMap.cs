@@ -28,17 +28,17 @@ internal struct OffsetShortMap
     this.num_elements = values.Length / 2;
     // Both bounds start at 0, so the range always includes 0. For example, keys {5, 9} give offset
     // 0 and 10 slots.
-    int num1 = 0;
-    int num2 = 0;
+    int min = 0;
+    int max = 0;
     for (int index = 0; index < values.Length; index += 2)
     {
-      if (values[index] < num1)
-        num1 = values[index];
-      else if (values[index] > num2)
-        num2 = values[index];
+      if (values[index] < min)
+        min = values[index];
+      else if (values[index] > max)
+        max = values[index];
     }
-    this.total_nums = num2 - num1 + 1;
-    this.num_offset = num1;
+    this.total_nums = max - min + 1;
+    this.num_offset = min;
     this.values = new short[this.total_nums];
     for (int index = 0; index < values.Length; index += 2)
       this.Set(values[index], values[index + 1]);
@@ -62,7 +62,7 @@ internal struct OffsetShortMap
     if (index >= this.total_nums || index < 0)
       return false;
     // A stored value of 0 is the same as an absent key.
-    return (int) this.values[index] != 0;
+    return this.values[index] != 0;
   }
 
   /// <summary>Return a value associated with a particular key.</summary>
@@ -71,7 +71,7 @@ internal struct OffsetShortMap
     int index = key - this.num_offset;
     if (index >= this.total_nums || index < 0)
       return 0;
-    return (int) this.values[index];
+    return this.values[index];
   }
 
   /// <summary>Attempt to return a value associated with a particular key.</summary>
@@ -86,7 +86,7 @@ internal struct OffsetShortMap
       return false;
     }
     // A stored zero returns false even when the key is in range.
-    return (value = (int) this.values[index]) != 0;
+    return (value = this.values[index]) != 0;
   }
 
   public int Count
@@ -106,15 +106,14 @@ internal struct OffsetShortMap
     {
       // The array is sized from the pair count, which can be larger than the number of nonzero
       // slots. Unfilled entries stay 0.
-      int[] numArray = new int[this.num_elements];
-      int index1 = 0;
-      int index2;
-      for (index2 = 0; index2 < this.total_nums; ++index2)
+      int[] present = new int[this.num_elements];
+      int count = 0;
+      for (int index = 0; index < this.total_nums; ++index)
       {
-        if ((int) this.values[index2] != 0)
-          numArray[index1++] = index2 + this.num_offset;
+        if (this.values[index] != 0)
+          present[count++] = index + this.num_offset;
       }
-      return numArray;
+      return present;
     }
   }
 }

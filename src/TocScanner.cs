@@ -9,22 +9,20 @@ internal class TocScanner : ScriptScanner
     internal TocScanner(FileProvider fileProvider)
     {
         this.fileProvider = fileProvider;
-        var provider = new UiFileParser();
-        provider.SetCallback(OnFileFound);
-        uiParser = provider;
+        var uiFileParser = new UiFileParser();
+        uiFileParser.SetCallback(OnFileFound);
+        uiParser = uiFileParser;
         luaParser = new LuaFileParser();
     }
 
     void OnFileFound(BlockNode tree, string uri)
     {
-        ScriptHandlerBase provider;
         // Only .lua references are loaded here; other file types are ignored.
         if (!uri.EndsWithI(".lua")) return;
-        provider = luaParser;
         // A file that fails to load or parse is dropped so the remaining files are still scanned.
         try
         {
-            var block = provider.LoadDocument(uri, fileProvider);
+            var block = luaParser.LoadDocument(uri, fileProvider);
             if (block != null)
             {
                 block.SetSourceUri(uri);
@@ -38,7 +36,7 @@ internal class TocScanner : ScriptScanner
 
     internal sealed override BlockNode FindScripts()
     {
-        var returned = new BlockNode();
+        var scripts = new BlockNode();
         char[] charArray = null;
         int length;
         if (TryReadToc(ref charArray, out length))
@@ -82,7 +80,7 @@ internal class TocScanner : ScriptScanner
                                     if (!charView.ScanRight(ref i, '\"')) break;
                                     // Only the first Name value of a tag is reported, and
                                     // OnFileFound keeps it only if it ends in .lua.
-                                    if (keyIsName) { OnFileFound(returned, charView.GetString(j, i)); break; }
+                                    if (keyIsName) { OnFileFound(scripts, charView.GetString(j, i)); break; }
                                     ++i;
                                 }
                                 continue;
@@ -96,7 +94,7 @@ internal class TocScanner : ScriptScanner
         // The buffer is released even when no table of contents was read.
         FileAs.ReleaseBuffer(charArray);
         FileAs.GCBuffers();
-        return returned;
+        return scripts;
     }
 
     internal bool TryReadToc(ref char[] buffer, out int count)

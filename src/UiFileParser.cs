@@ -40,15 +40,14 @@ class UiFileParser : ScriptHandlerBase
 
 		// Declarations are added to a fresh chunk whose parent is an empty block, so GetRoot gives
 		// a shared root for included files.
-		BlockNode chunk = new BlockNode((IBlockOwner)new BlockNode());
+		BlockNode chunk = new BlockNode(new BlockNode());
 
 		try
 		{
 			XDocument document = XDocument.Load(XmlReader.Create(reader), LoadOptions.SetLineInfo);
 
 			// The directory is computed lazily, only when the first file reference is found.
-			string directory1 = fileName;
-			string directory2 = null;
+			string directory = null;
 
 			foreach (XElement element in document.XPathSelectElements(sm_filesXPath, sm_namespaceManager))
 			{
@@ -57,10 +56,10 @@ class UiFileParser : ScriptHandlerBase
 					continue;
 
 				string file = attr.Value;
-				if (directory2 == null)
-					directory2 = Path.GetDirectoryName(directory1);
+				if (directory == null)
+					directory = Path.GetDirectoryName(fileName);
 
-				string childFile = Path.Combine(directory2, file);
+				string childFile = Path.Combine(directory, file);
 				// Each referenced file is passed to the callback with a path relative to this
 				// file's folder.
 				GetCallback().Invoke(chunk.GetRoot() as BlockNode, childFile);
@@ -129,11 +128,11 @@ class UiFileParser : ScriptHandlerBase
 				if (chunk == null)
 					continue;
 
-				var root = (intoChunk.GetRoot() as BlockNode);
+				var root = intoChunk.GetRoot() as BlockNode;
 				// The script's root-level declarations are merged into the file root before the
 				// chunk is reparented under it.
 				root.ConcatenateScript(chunk.GetRoot());
-				chunk.AttachTo((IBlockOwner)intoChunk);
+				chunk.AttachTo(intoChunk);
 
 				IXmlLineInfo start = element;
 				// The span ends at the next sibling node, or failing that at the parent's next

@@ -30,12 +30,11 @@ internal class UiXmlParser : ScriptHandlerBase
 
         // The outer node collects declarations and parsed programs; the inner node, reached
         // through GetRoot, receives script from referenced files and inline code.
-        BlockNode token = new BlockNode(new BlockNode());
+        BlockNode chunk = new BlockNode(new BlockNode());
         try
         {
             // Line info is kept so declarations and inline scripts can report source positions.
             var xml = XDocument.Load(XmlReader.Create(textReader), LoadOptions.SetLineInfo);
-            var sourceUri = uri;
             string xmlBasePath = null;
             foreach (var element in xml.XPathSelectElements(FileReferencesXPath, namespaceManager))
             {
@@ -45,32 +44,32 @@ internal class UiXmlParser : ScriptHandlerBase
                     var filePath = file.Value;
                     // Referenced paths are relative to the layout file's own directory, computed
                     // once on first use.
-                    if (xmlBasePath == null) xmlBasePath = Path.GetDirectoryName(sourceUri);
-                    var url = Path.Combine(xmlBasePath, filePath);
+                    if (xmlBasePath == null) xmlBasePath = Path.GetDirectoryName(uri);
+                    var path = Path.Combine(xmlBasePath, filePath);
                     // The callback must already be set; each Script or Include file attribute is
                     // passed on, resolved against that directory.
-                    GetCallback()(token.GetRoot() as BlockNode, url);
+                    GetCallback()(chunk.GetRoot() as BlockNode, path);
                 }
             }
-            ConcatenateDeclaration(uri, token, xml);
+            ConcatenateDeclaration(uri, chunk, xml);
             // One builder is shared across both inline passes and created on first parse.
             LuaModelBuilder builder = null;
-            ConcatenateProgram(token, xml, InlineScriptXPath, ref builder); // Script
-            ConcatenateProgram(token, xml, ScriptsXPath, ref builder); // Scripts
+            ConcatenateProgram(chunk, xml, InlineScriptXPath, ref builder); // Script
+            ConcatenateProgram(chunk, xml, ScriptsXPath, ref builder); // Scripts
         }
         finally
         {
             textReader.Close();
         }
 
-        return token;
+        return chunk;
     }
 
     /// <summary>
     /// Every element with a name attribute anywhere under Ui becomes a Table declaration; the list
     /// stays null when there are none.
     /// </summary>
-    private static void ConcatenateDeclaration(string sourceUri, BlockNode token, XDocument xml)
+    private static void ConcatenateDeclaration(string sourceUri, BlockNode chunk, XDocument xml)
     {
         List<Declaration> declarations = null;
         foreach (var element in xml.XPathSelectElements(NamedElementXPath, namespaceManager))
@@ -89,34 +88,34 @@ internal class UiXmlParser : ScriptHandlerBase
                 SourceUri = sourceUri
             });
         }
-        token.AddRange(declarations);
+        chunk.AddRange(declarations);
     }
 
-    private static void ConcatenateProgram(BlockNode token, XDocument xml, string xpath, ref LuaModelBuilder builder)
+    private static void ConcatenateProgram(BlockNode chunk, XDocument xml, string xpath, ref LuaModelBuilder builder)
     {
-        var xmlString = xml.XPathSelectElements(xpath, namespaceManager);
-        char[] charArray = null;
-        foreach (var xmlNode in xmlString)
+        var elements = xml.XPathSelectElements(xpath, namespaceManager);
+        char[] buffer = null;
+        foreach (var element in elements)
         {
             // The element text is copied into a pooled buffer because the parser works on
             // character arrays.
-            var luaString = xmlNode.Value;
-            var chars = luaString.Length;
-            FileAs.EnsureBuffer(chars, ref charArray);
-            luaString.CopyTo(0, charArray, 0, chars);
+            var code = element.Value;
+            var count = code.Length;
+            FileAs.EnsureBuffer(count, ref buffer);
+            code.CopyTo(0, buffer, 0, count);
             try
             {
-                var programBlock = LuaModelBuilder.Parse(ref builder, charArray, 0, chars);
+                var programBlock = LuaModelBuilder.Parse(ref builder, buffer, 0, count);
                 // Code that fails to parse adds nothing; exceptions are swallowed so later blocks
                 // still load.
                 if (programBlock == null) continue;
-                (token.GetRoot() as BlockNode).ConcatenateScript(programBlock.GetRoot());
-                programBlock.AttachTo(token);
-                var start = xmlNode as IXmlLineInfo;
+                (chunk.GetRoot() as BlockNode).ConcatenateScript(programBlock.GetRoot());
+                programBlock.AttachTo(chunk);
+                var start = element as IXmlLineInfo;
                 // The span ends where the following node starts, or after the parent when this is
                 // the last child; with neither, no location is set.
-                var next = (xmlNode.NextNode
-                    ?? (xmlNode.Parent == null ? null : xmlNode.Parent.NextNode)) as IXmlLineInfo;
+                var next = (element.NextNode
+                    ?? (element.Parent == null ? null : element.Parent.NextNode)) as IXmlLineInfo;
                 if (next != null)
                     programBlock.SetLocation(new SourceSpan(start.LineNumber, start.LinePosition, next.LineNumber, next.LinePosition));
             }
@@ -124,6 +123,6 @@ internal class UiXmlParser : ScriptHandlerBase
             {
             }
         }
-        FileAs.ReleaseBuffer(charArray);
+        FileAs.ReleaseBuffer(buffer);
     }
 }
