@@ -50,38 +50,38 @@ namespace FendeZo.Utility
 			// Throws on an empty array even if the string would be empty.
 			fixed (byte* ptr = &b[0])
 			{
-				int num = i;
-				int num2 = b.Length;
-				while (num < num2 && ptr[num] != 0)
+				int end = i;
+				int length = b.Length;
+				while (end < length && ptr[end] != 0)
 				{
-					num++;
+					end++;
 				}
 				// A string with no zero terminator before the end of the buffer yields null, not a
 				// partial string.
-				if (num >= num2)
+				if (end >= length)
 				{
 					return null;
 				}
 				// Bytes are turned into characters using the system's default ANSI code page.
-				return new string((sbyte*)ptr, i, num - i);
+				return new string((sbyte*)ptr, i, end - i);
 			}
 		}
 
 		[TargetedPatchingOptOut("Performance critical to inline across NGen image boundaries")]
 		internal static unsafe string ReadStringPtr(byte* b, int i, int e)
 		{
-			int num = i;
+			int end = i;
 			// The byte at e is read before the limit is checked, so e must still lie inside the
 			// buffer.
-			while (b[num] != 0)
+			while (b[end] != 0)
 			{
-				if (num >= e)
+				if (end >= e)
 				{
 					return null;
 				}
-				num++;
+				end++;
 			}
-			return new string((sbyte*)b, i, num - i);
+			return new string((sbyte*)b, i, end - i);
 		}
 
 		[TargetedPatchingOptOut("Performance critical to inline across NGen image boundaries")]
@@ -90,8 +90,7 @@ namespace FendeZo.Utility
 			T result;
 			// Parsing ignores case, and numeric strings are accepted even if they match no defined
 			// member.
-			bool flag = Enum.TryParse<T>(s, ignoreCase: true, out result);
-			if (!flag)
+			if (!Enum.TryParse<T>(s, ignoreCase: true, out result))
 			{
 				return defValue;
 			}

@@ -108,14 +108,14 @@ namespace FendeZo.Utility
             end = start;
         }
 
-        public void Insert(int i, string s_)
+        public void Insert(int i, string text)
         {
-            var length = s_.Length;
+            var length = text.Length;
             // Text inserted exactly at start or end falls inside the span. Example: with start 4
             // and end 10, inserting "// " at 4 gives start 4 and end 13.
             if (i < start) start += length;
             if (i <= end) end += length;
-            Text = Text.Insert(i, s_);
+            Text = Text.Insert(i, text);
         }
 
         public void CommentStride()

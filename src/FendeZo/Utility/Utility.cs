@@ -14,11 +14,11 @@ namespace FendeZo.Utility
         /// </summary>
         static Type[] NOTYPES = { };
 
-        public static T GetCustomAttribute<T>(Object o, bool inhertied = false) where T : Attribute
+        public static T GetCustomAttribute<T>(Object o, bool inherit = false) where T : Attribute
         {
             if (o != null)
             {
-                var attrs = o.GetType().GetCustomAttributes(typeof(T), inhertied);
+                var attrs = o.GetType().GetCustomAttributes(typeof(T), inherit);
                 if (attrs.Length > 0)
                 {
                     // Only the first match is returned when the attribute allows multiple
@@ -64,13 +64,13 @@ namespace FendeZo.Utility
             if (con == null) return null;
             return con.Invoke((object[])null);
         }
-        public static object Activate(Type type, Type[] paramTypes, params object[] _params)
+        public static object Activate(Type type, Type[] paramTypes, params object[] args)
         {
             // Only non-public constructors are searched here, unlike the parameterless overload,
             // so a public constructor with matching parameters returns null.
             var con = type.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, paramTypes, null);
             if (con == null) return null;
-            return con.Invoke(_params);
+            return con.Invoke(args);
         }
         public static object GetMethod(Type type, string name, params Type[] paramTypes)
         {
@@ -82,11 +82,11 @@ namespace FendeZo.Utility
         /// Accepts object so that the result of GetMethod can be passed straight back; anything
         /// that is not a MethodInfo yields null instead of throwing.
         /// </summary>
-        public static object CallMethod(object method_, object instance, params object[] _params)
+        public static object CallMethod(object methodInfo, object instance, params object[] args)
         {
-            MethodInfo method = method_ as MethodInfo;
+            MethodInfo method = methodInfo as MethodInfo;
             if (method == null) return null;
-            return method.Invoke(instance, _params);
+            return method.Invoke(instance, args);
         }
 
 
@@ -98,16 +98,16 @@ namespace FendeZo.Utility
             return GetDefault(ownerType.GetProperty(propertyName));
         }
 
-        static object GetDefault(PropertyInfo pipro)
+        static object GetDefault(PropertyInfo property)
         {
-            if (pipro == null)
+            if (property == null)
             {
                 return null;
             }
 
             // DefaultValueAsAttribute is checked first, so it takes precedence over
             // DefaultValueAttribute when a property carries both.
-            var atts = pipro.GetCustomAttributes(typeof(DefaultValueAsAttribute), true);
+            var atts = property.GetCustomAttributes(typeof(DefaultValueAsAttribute), true);
 
             if (atts.Length > 0)
             {
@@ -118,7 +118,7 @@ namespace FendeZo.Utility
                 return attr.Value;
             }
 
-            atts = pipro.GetCustomAttributes(typeof(DefaultValueAttribute), true);
+            atts = property.GetCustomAttributes(typeof(DefaultValueAttribute), true);
 
             if (atts.Length > 0)
             {

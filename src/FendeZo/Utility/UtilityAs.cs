@@ -53,11 +53,11 @@ namespace FendeZo.Utility
 
             int len = 0;
             // The next record starts size + len bytes later.
-            for (int index = 0, Length = bytes.Length; index < Length; index += size + len)
+            for (int index = 0, length = bytes.Length; index < length; index += size + len)
             {
                 size = ConvertAs.Int32(bytes, index);
-                var temp = index + 4;
-                len = ConvertAs.Int32(bytes, temp);
+                var offset = index + 4;
+                len = ConvertAs.Int32(bytes, offset);
                 // A record that does not move the index on, such as trailing zero padding, ends
                 // the search.
                 if (size + len <= 0)
@@ -65,8 +65,8 @@ namespace FendeZo.Utility
 
                 if (len >= 8)
                 {
-                    temp += 4;
-                    if (type == ConvertAs.ReadUInt32(bytes, temp) && Big4 == ConvertAs.ReadUInt32(bytes, temp += 4))
+                    offset += 4;
+                    if (type == ConvertAs.ReadUInt32(bytes, offset) && Big4 == ConvertAs.ReadUInt32(bytes, offset += 4))
                         return index + len;
                 }
             }
@@ -74,10 +74,10 @@ namespace FendeZo.Utility
             return 0;
         }
 
-        internal static FieldInfo GetPrivateFieldFromTypeName(string ti, string name)
+        internal static FieldInfo GetPrivateFieldFromTypeName(string typeName, string name)
         {
             // Type.GetType returns null for an unknown name, and that null becomes a null result.
-            return GetPrivateField(Type.GetType(ti), name);
+            return GetPrivateField(Type.GetType(typeName), name);
         }
 
         public static FieldInfo GetPrivateField(Type type, string name)
@@ -105,30 +105,30 @@ namespace FendeZo.Utility
             return (T)field.GetValue(target);
         }
 
-        internal static T GetPrivateValue<T>(Type ti, string fieldName, object target)
+        internal static T GetPrivateValue<T>(Type type, string fieldName, object target)
         {
-            if (ti == null)
+            if (type == null)
                 return default(T);
 
-            var field = GetPrivateField(ti, fieldName);
+            var field = GetPrivateField(type, fieldName);
             if (field == null)
                 return default(T);
 
             return (T)field.GetValue(target);
         }
 
-        internal static T[] ToTypedArray<T>(ICollection ts)
+        internal static T[] ToTypedArray<T>(ICollection collection)
         {
-            if (ts == null)
+            if (collection == null)
                 return null;
 
             // An empty collection also yields null, so callers cannot tell it apart from a null
             // argument.
-            if (ts.Count == 0)
+            if (collection.Count == 0)
                 return null;
 
-            var array = new T[ts.Count];
-            ts.CopyTo(array, 0);
+            var array = new T[collection.Count];
+            collection.CopyTo(array, 0);
 
             return array;
         }
