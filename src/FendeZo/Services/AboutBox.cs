@@ -25,8 +25,8 @@ namespace FendeZo.Services
 
 		internal void PopulateContent()
 		{
-			prodInfoLabel1.Text = "FendeZo 2015\nVersion 4.0.70612.0\n© 2010-2017 FendeZo.\nAll rights reserved.";
-			warningLabel.Text = "Warning: This computer program is protected by copyright law and international treaties. Unauthorized reproduction or distribution of this program, or any portion of it, may result in severe civil and criminal penalties, and will be prosecuted to the maximum extent possible under the law.";
+			prodInfoLabel1.Text = ProductStrings.ProductBanner2015;
+			warningLabel.Text = ProductStrings.CopyrightWarning;
 			LoadInstalledProducts();
 			// Selecting the first item raises SelectedIndexChanged, which fills the detail panel.
 			if (productList.Items.Count > 0)
@@ -56,7 +56,7 @@ namespace FendeZo.Services
 				DestroyIcon(hIcon);
 			}
 			titleLabel.Image = image;
-			this.titleTextLabel.Text = "FendeZo 2015 for WildStar";
+			this.titleTextLabel.Text = ProductStrings.WildStarProductTitle;
 		}
 
 		private void LoadRegistration()
@@ -278,7 +278,7 @@ namespace FendeZo.Services
 			}
 			sb.AppendLine();
 			sb.Append("Installed Version: ");
-			sb.AppendLine("for WildStar").AppendLine();
+			sb.AppendLine(GlobalAssembly.ProductSuffix).AppendLine();
 			ListBox.ObjectCollection items = this.productList.Items;
 			length = items.Count;
 			for (int j = 0; j < length; j++)
@@ -428,7 +428,7 @@ namespace FendeZo.Services
 			this.titleTextLabel.Padding = new Padding(0, 8, 0, 0);
 			this.titleTextLabel.Size = new Size(436, 68);
 			this.titleTextLabel.TabIndex = 3;
-			this.titleTextLabel.Text = "AddOn Studo 2010 Universal";
+			this.titleTextLabel.Text = ProductStrings.UniversalProductName;
 			this.titleTextLabel.TextAlign = (ContentAlignment.MiddleLeft);
 			this.titleTextLabel.UseCompatibleTextRendering = true;
 			this.registerText.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
@@ -461,7 +461,7 @@ namespace FendeZo.Services
 			this.prodInfoLabel1.Name = "prodInfoLabel1";
 			this.prodInfoLabel1.Size = new Size(374, 66);
 			this.prodInfoLabel1.TabIndex = 5;
-			this.prodInfoLabel1.Text = "FendeZo 2010\r\nVersion 3.0.40418.1\r\n(c) 2010 FendeZo.\r\nAll rights reserved.";
+			this.prodInfoLabel1.Text = ProductStrings.ProductBanner2010;
 			this.productList.Anchor = (AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
 			this.productList.FormattingEnabled = true;
 			this.productList.ItemHeight = 15;
