@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using FendeZo.Lua.RuntimeService;
+using FendeZo.Services.Project;
 using FendeZo.Lua.RuntimeService.ToolWindows;
 
 internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
@@ -14,11 +15,11 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     /// </summary>
     private readonly static Dictionary<string, Image> toolImages = new Dictionary<string, Image>(5)
     {
-        { "LuaConsole", new Icon(Resources.lua, 16, 16).ToBitmap() },
-        { "CmdConsole", new Icon(Resources.cmd, 16, 16).ToBitmap() },
-        { "Bench", new Icon(Resources.FendeZo, 16, 16).ToBitmap() },
-        { "BenchAddon", new Icon(Resources.Servicerunning, 16, 16).ToBitmap() },
-        { "Launch", Resources.Launch }
+        { BenchType.LuaConsole, new Icon(Resources.lua, 16, 16).ToBitmap() },
+        { BenchType.CmdConsole, new Icon(Resources.cmd, 16, 16).ToBitmap() },
+        { BenchType.Bench, new Icon(Resources.FendeZo, 16, 16).ToBitmap() },
+        { BenchType.BenchAddon, new Icon(Resources.Servicerunning, 16, 16).ToBitmap() },
+        { BenchType.Launch, Resources.Launch }
     };
 
     readonly ConsoleSession session;
@@ -38,12 +39,12 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
         this.clearAllToolStripMenuItem.Image = Resources.DeleteTable;
         this.cmdHistoryDropDownToolStrip.Image = Resources.Legend;
 
-        this.btnLuaToolStripItem.Image = toolImages["LuaConsole"];
-        this.btnCmdToolStripItem.Image = toolImages["CmdConsole"];
-        this.btnBenchToolStripItem.Image = toolImages["Bench"];
-        this.btnBenchAddonToolStripItem.Image = toolImages["BenchAddon"];
+        this.btnLuaToolStripItem.Image = toolImages[BenchType.LuaConsole];
+        this.btnCmdToolStripItem.Image = toolImages[BenchType.CmdConsole];
+        this.btnBenchToolStripItem.Image = toolImages[BenchType.Bench];
+        this.btnBenchAddonToolStripItem.Image = toolImages[BenchType.BenchAddon];
 
-        this.btnBenchAddOnMain.Image = toolImages["BenchAddon"];
+        this.btnBenchAddOnMain.Image = toolImages[BenchType.BenchAddon];
         // The context menu items reuse the images just set on the toolbar items, so those must be
         // assigned first.
         this.StartAddOnMenuItem.Image = btnBenchAddOnMain.Image;
@@ -62,7 +63,7 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
             new EventHandler<HistorySelectedEventArgs>(HistoryItemSelected));
 
         // Shows the shell chooser until a shell is started
-        SwitchCommandShell("Launch");
+        SwitchCommandShell(BenchType.Launch);
         // Turn the GUI on
         this.btnLuaToolStripItem.Visible = true;
         this.btnCmdToolStripItem.Visible = true;
@@ -127,23 +128,23 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
         ToolStripMenuItem menu;
         switch (name)
         {
-            case "LuaConsole":
+            case BenchType.LuaConsole:
                 menu = this.btnLuaToolStripItem;
                 break;
-            case "CmdConsole":
+            case BenchType.CmdConsole:
                 menu = this.btnCmdToolStripItem;
                 break;
-            case "Bench":
+            case BenchType.Bench:
                 menu = this.btnBenchToolStripItem;
                 break;
-            case "BenchAddon":
+            case BenchType.BenchAddon:
                 menu = this.btnBenchAddonToolStripItem;
                 break;
             default:
                 // no shell chosen yet
                 this.btnCurrentToolStripItem.Text = "Choose shell...";
                 this.btnCurrentToolStripItem.ToolTipText = "Choose shell...";
-                this.btnCurrentToolStripItem.Image = toolImages["Launch"];
+                this.btnCurrentToolStripItem.Image = toolImages[BenchType.Launch];
                 return;
         }
 
@@ -177,28 +178,28 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     {
         // Clicking the main button before any shell is chosen does nothing; the user must pick
         // from the drop-down.
-        if (this.lastStartToolName != "Launch")
+        if (this.lastStartToolName != BenchType.Launch)
             SetCommandShell(this.lastStartToolName);
     }
 
     private void StartLuaMenuItem_Click(object sender, EventArgs e)
     {
-        SetCommandShell("LuaConsole");
+        SetCommandShell(BenchType.LuaConsole);
     }
 
     private void StartCmdPromptMenuItem_Click(object sender, EventArgs e)
     {
-        SetCommandShell("CmdConsole");
+        SetCommandShell(BenchType.CmdConsole);
     }
 
     private void StartBenchMenuItem_Click(object sender, EventArgs e)
     {
-        SetCommandShell("Bench");
+        SetCommandShell(BenchType.Bench);
     }
 
     private void BenchAddOn_Click(object sender, EventArgs e)
     {
-        SetCommandShell("BenchAddon");
+        SetCommandShell(BenchType.BenchAddon);
     }
 
     /// <summary>
@@ -209,10 +210,10 @@ internal sealed partial class ConsoleControl : UserControl, IToolWindowControl
     {
         SettingsStore settings = this.session.Host.Settings;
 
-        this.btnLuaToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "LuaConsole");
-        this.btnCmdToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "CmdConsole");
-        this.btnBenchToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "Bench");
-        this.btnBenchAddonToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", "BenchAddon");
+        this.btnLuaToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", BenchType.LuaConsole);
+        this.btnCmdToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", BenchType.CmdConsole);
+        this.btnBenchToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", BenchType.Bench);
+        this.btnBenchAddonToolStripItem.Enabled = settings.GetValue<bool>("HasBenchType", BenchType.BenchAddon);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FendeZo.Lua.RuntimeService;
+using FendeZo.Services.Project;
 
 /// <summary>
 /// Describes a console shell and how it is started.
@@ -53,10 +54,10 @@ internal sealed class ShellProfile
     internal static readonly Dictionary<string, ShellProfile> Profiles
         = new Dictionary<string, ShellProfile>(4)
     {
-        { "Bench", bench } ,
-        { "LuaConsole", luaInteractive } ,
-        { "CmdConsole", commandLine },
-        { "BenchAddon", benchAddon }
+        { BenchType.Bench, bench } ,
+        { BenchType.LuaConsole, luaInteractive } ,
+        { BenchType.CmdConsole, commandLine },
+        { BenchType.BenchAddon, benchAddon }
     };
 
     private string shell;
