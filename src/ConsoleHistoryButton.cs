@@ -16,31 +16,31 @@ internal sealed class ConsoleHistoryButton : ToolStripDropDownButton
 
     public void AddItemSelected(EventHandler<HistorySelectedEventArgs> value)
     {
-        EventHandler<HistorySelectedEventArgs> eventHandler = this.itemSelected;
-        EventHandler<HistorySelectedEventArgs> eventHandler2;
+        EventHandler<HistorySelectedEventArgs> current = this.itemSelected;
+        EventHandler<HistorySelectedEventArgs> previous;
         do
         {
-            eventHandler2 = eventHandler;
-            EventHandler<HistorySelectedEventArgs> value2 = (EventHandler<HistorySelectedEventArgs>)Delegate.Combine(eventHandler2, value);
+            previous = current;
+            EventHandler<HistorySelectedEventArgs> combined = (EventHandler<HistorySelectedEventArgs>)Delegate.Combine(previous, value);
             // Lock-free subscribe: if another thread changed the field between the read and the
             // exchange, retry with the newer delegate so neither handler is lost.
-            eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<HistorySelectedEventArgs>>(ref this.itemSelected, value2, eventHandler2);
+            current = System.Threading.Interlocked.CompareExchange<EventHandler<HistorySelectedEventArgs>>(ref this.itemSelected, combined, previous);
         }
-        while ((object)eventHandler != eventHandler2);
+        while ((object)current != previous);
     }
 
     public void RemoveItemSelected(EventHandler<HistorySelectedEventArgs> value)
     {
-        EventHandler<HistorySelectedEventArgs> eventHandler = this.itemSelected;
-        EventHandler<HistorySelectedEventArgs> eventHandler2;
+        EventHandler<HistorySelectedEventArgs> current = this.itemSelected;
+        EventHandler<HistorySelectedEventArgs> previous;
         do
         {
             // Same retry loop as adding, so a concurrent add or remove is never overwritten.
-            eventHandler2 = eventHandler;
-            EventHandler<HistorySelectedEventArgs> value2 = (EventHandler<HistorySelectedEventArgs>)Delegate.Remove(eventHandler2, value);
-            eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<HistorySelectedEventArgs>>(ref this.itemSelected, value2, eventHandler2);
+            previous = current;
+            EventHandler<HistorySelectedEventArgs> remaining = (EventHandler<HistorySelectedEventArgs>)Delegate.Remove(previous, value);
+            current = System.Threading.Interlocked.CompareExchange<EventHandler<HistorySelectedEventArgs>>(ref this.itemSelected, remaining, previous);
         }
-        while ((object)eventHandler != eventHandler2);
+        while ((object)current != previous);
     }
 
     public ConsoleHistoryButton()
